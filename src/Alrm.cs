@@ -3,6 +3,11 @@ using System.Xml.Serialization;
 
 namespace c7
 {
+    /// <summary>
+    /// アラーム種別
+    /// </summary>
+    public enum Atype { Zero = 0, once, ehour, eday, ewek, emnth, eyear, nRut }
+
     // アラーム
     public class Alrm : ICloneable, IUnq
     {

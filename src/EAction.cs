@@ -5,6 +5,11 @@ using System.Xml.Serialization;
 namespace c7
 {
     /// <summary>
+    /// アクション種別 (ActionCombo の並び順)
+    /// </summary>
+    public enum AAction { sound = 0, nTsk, http, wol, shDwn, lgoff, rboot, sleep, Moff, cmd, nPlay = sound }
+
+    /// <summary>
     /// アクション設定値
     /// </summary>
     public class EAction {

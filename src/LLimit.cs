@@ -8,6 +8,14 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 namespace c7 {
 	/// <summary>
+	/// 開始時刻の決め方
+	/// </summary>
+	public enum RmtMode { Eday, Lock, boot, Tday }
+	/// <summary>
+	/// お知らせの時刻の決め方
+	/// </summary>
+	public enum LLht { pr, spn, time }
+	/// <summary>
 	/// Working-day limit settings saved as XML, plus the runtime list of timed reminders built from
 	/// them.
 	/// </summary>

@@ -4,6 +4,11 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 namespace c7 {
+  /// <summary>
+  /// 背景画像の表示方法
+  /// </summary>
+  public enum ISMode { none, strech, tile, overcut }
+
   public class MainEdit : IDisposable {
     #region メンバ
     [XmlElement("メイン画面")] public VPart Main;

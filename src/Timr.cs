@@ -5,6 +5,11 @@ using System.Xml.Serialization;
 namespace c7
 {
     /// <summary>
+    /// アラーム・タイマー共通のID
+    /// </summary>
+    public interface IUnq { int ID { get; set; } }
+
+    /// <summary>
     /// カウンタークラス
     /// </summary>
     public class Timr : ICloneable,IUnq

@@ -167,7 +167,7 @@ namespace c7
 
 				case 0:
 					//アクションに紐づいているものなら、アクションの形跡を残す
-					if (t.actn.Actn == ACTN.mci)
+					if (t.actn.Actn == AAction.sound)
 					{
 						tbs[i].BtnChngeTA(ref t, RscCtrlr.GetABmp(t.actn.key));
 						tbs[i].IcnChnge(t.actn.plyng);

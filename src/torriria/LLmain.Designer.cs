@@ -1,4 +1,4 @@
-namespace torriria
+namespace c7
 {
     partial class LLmain
     {

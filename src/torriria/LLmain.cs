@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 
-namespace torriria
+namespace c7
 {
     public partial class LLmain : System.Windows.Forms.UserControl
     {
