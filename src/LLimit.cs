@@ -116,8 +116,8 @@ namespace c7 {
 						if (Dstrt.Date != n.Date) { DateTime c = n.Date + RStrt.TimeOfDay;
 							DateTime f = c.AddHours(-RmtAj); DateTime t = c.AddHours(RmtAj);
 							if (f <= n && n <= t) { Dstrt = n; SetDend(); save(); }
-							else if (f >= n) { Dstrt = f; save(); SetDend(); }
-							else if (n >= t) { Dstrt = t; save(); SetDend(); }
+							else if (f >= n) { Dstrt = f; SetDend(); save(); }
+							else if (n >= t) { Dstrt = t; SetDend(); save(); }
 						} return;
 				}
 			}
@@ -176,13 +176,12 @@ namespace c7 {
 			}
 		}
 		/// <summary>
-		/// Matches by hour and minute only and stops at the first entry that is not still ahead. A
-		/// passed entry is dropped and the call returns null, so later entries are checked on the
-		/// next call.
+		/// Matches by hour and minute only and returns the first entry due this minute. Passed
+		/// entries are dropped and the rest are still checked.
 		/// </summary>
 		internal Linfo GetLLI(DateTime n) {
 			for (int i = 0; i < Lms.Count; i++) { switch (Lms[i].JOT(n)) {
-					case -1: Lms.RemoveAt(i); return null;
+					case -1: Lms.RemoveAt(i--); break;
 					case 0: return Lms[i];
 				}
 			} return null;
@@ -230,8 +229,14 @@ namespace c7 {
 	public class LLIcn : IComparable {
 		[XmlElement("経過割合")]
 		public int pr { get; set; }
-		[XmlElement("経過時間")]
+		[XmlIgnore]
 		public TimeSpan spn { get; set; }
+		/// <summary>
+		/// XmlSerializer writes a TimeSpan empty, so spn is stored through this text (e.g. PT1H30M);
+		/// an empty element from older files reads as zero.
+		/// </summary>
+		[XmlElement("経過時間")]
+		public string spnX { get { return XmlConvert.ToString(spn); } set { spn = string.IsNullOrEmpty(value) ? TimeSpan.Zero : XmlConvert.ToTimeSpan(value); } }
 		[XmlElement("指定時刻")]
 		public DateTime jst { get; set; }
 		[XmlElement("メッセージ")]

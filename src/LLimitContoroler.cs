@@ -441,7 +441,8 @@ namespace c7 {
 			if(!LE.Chek()) return false;
 			// 編集上書き
 			if(LE.LEdit()) LE.LSave();
-			else LLLbx.Items.Add(LE.GetLLIcn());
+			// 新規は追加後に編集対象として結び付け、次の保存で二重に追加しない
+			else { LLIcn n = LE.GetLLIcn(); LLLbx.Items.Add(n); LE.LLoad(ref n); }
 			mdf = true;
 			LLLbx.SSort();
 			LLLbx.Refresh();

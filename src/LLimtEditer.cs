@@ -450,7 +450,9 @@ namespace c7 {
 
     internal LLIcn GetLLIcn() {
       Mdf = false;
-      return Getlli();
+      LLIcn l = Getlli();
+      if (l != null) l.vShw = vShwCbx.Checked;
+      return l;
     }
     private LLIcn Getlli() {
       if (IcnPbx.Tag.GetType() == typeof(String) &&

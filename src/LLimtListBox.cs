@@ -74,7 +74,8 @@ namespace c7
 		{
 			if (this.DesignMode || e.Index < 0) { return; }
 
-			using (Graphics g = e.Graphics)
+			// The Graphics belongs to the draw event and must not be disposed here.
+			Graphics g = e.Graphics;
 			{
 				e.DrawBackground();
 				LLIcn li = (LLIcn)this.Items[e.Index];

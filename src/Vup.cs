@@ -412,19 +412,19 @@ namespace c7
 				// actn is read without a null check for alarms and timers, unlike the launcher
 				// loop.
 				if(c.Alrms[i].actn.Actn == AAction.nTsk && c.Alrms[i].actn.APas.StartsWith("http")
-				&& msgbx.ynshow("アクションの登録変更","アラーム「" + c.Alrms[i].title + "」はWeb表示アクションです。\r\nVer1.1.3.0からWeb表示として登録する機能が追加されました。アクションをWeb表示に変更してもよろしいですか？\r\n（表示アイコンが最適化され、アクション名が「Web表示」に変更されます）")){
+				&& msgbx.ynshow("アラーム「" + c.Alrms[i].title + "」はWeb表示アクションです。\r\nVer1.1.3.0からWeb表示として登録する機能が追加されました。アクションをWeb表示に変更してもよろしいですか？\r\n（表示アイコンが最適化され、アクション名が「Web表示」に変更されます）","アクションの登録変更")){
 					c.Alrms[i].actn.Actn = AAction.http;
 				} 
 			}
 			for(int i = 0; i < c.Timrs.Count; i ++){
 				if(c.Timrs[i].actn.Actn == AAction.nTsk && c.Timrs[i].actn.APas.StartsWith("http")
-				&& msgbx.ynshow("アクションの登録変更","タイマー「" + c.Timrs[i].title + "」はWeb表示アクションです。\r\nVer1.1.3.0からWeb表示として登録する機能が追加されました。アクションをWeb表示に変更してもよろしいですか？")){
+				&& msgbx.ynshow("タイマー「" + c.Timrs[i].title + "」はWeb表示アクションです。\r\nVer1.1.3.0からWeb表示として登録する機能が追加されました。アクションをWeb表示に変更してもよろしいですか？","アクションの登録変更")){
 					c.Timrs[i].actn.Actn = AAction.http;
 				}
 			}
 			for(int i = 0; i < c.Tmbs.Count; i ++){
 				if(c.Tmbs[i].actn != null && c.Tmbs[i].actn.Actn == AAction.nTsk && c.Tmbs[i].actn.APas.StartsWith("http")
-				&& msgbx.ynshow("アクションの登録変更","ランチャー「" + c.Tmbs[i].title + "」はWeb表示アクションです。\r\nVer1.1.3.0からWeb表示として登録する機能が追加されました。アクションをWeb表示に変更してもよろしいですか？")){
+				&& msgbx.ynshow("ランチャー「" + c.Tmbs[i].title + "」はWeb表示アクションです。\r\nVer1.1.3.0からWeb表示として登録する機能が追加されました。アクションをWeb表示に変更してもよろしいですか？","アクションの登録変更")){
 					c.Tmbs[i].actn.Actn = AAction.http;
 				}
 				else if(c.Tmbs[i].ID == 2){
