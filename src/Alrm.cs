@@ -187,13 +187,14 @@ namespace c7
             {
                 // 月の繰越し
                 if (mnth == 13) { mnth = 1; year++; }
+                day = t.Day;
                 // 無効な日付なら日減算＆最末尾振替え
                 while (!DateTime.TryParse(year + "/" + mnth + "/" + day + " " + t.Hour + ":" + t.Minute + ":" + "00", out tday))
                 {
                     // When the day does not exist in the month it is lowered until valid, e.g. day
                     // 31 in April becomes April 30. Stepping below day 1 moves back to the
-                    // previous month's last day. The lowered day is kept for later months, so
-                    // after a 31 to 30 shift later months also use 30.
+                    // previous month's last day. Each month starts again from the target day, so
+                    // after April 30 the next candidate is May 31.
                     day--; if (day < 1) { mnth--; if (mnth < 1) { mnth = 12; year--; } day = DateTime.DaysInMonth(year, mnth); }
                 }
                 // 月加算
@@ -229,10 +230,11 @@ namespace c7
             // 暫定日
             int day = t.Day;
 
-            // Each pass tries one year; Feb 29 becomes Feb 28 in non-leap years, and the lowered
-            // day then stays for the following years.
+            // Each pass tries one year; Feb 29 becomes Feb 28 in non-leap years, and each year
+            // starts again from the target day.
             do
             {
+                day = t.Day;
                 // 無効な日付なら日減算＆最末尾振替え
                 while (!DateTime.TryParse(year + "/" + mnth + "/" + day + " " + t.Hour + ":" + t.Minute + ":" + "00", out tday))
                 {

@@ -279,9 +279,9 @@ namespace c7
             a.Atime = Atime;
             a.Nday = Ntime;
             a.ArType = Atype;
-            // The no-save flag is only stored while the one-time button is selected, because only
-            // then is the box visible. A checked but hidden box is ignored.
-            a.onDel = onDelCbx.Visible && onDelCbx.Checked;
+            // The no-save flag is only stored while the one-time button is selected, the only
+            // schedule that shows the box.
+            a.onDel = ONRbtn.Checked && onDelCbx.Checked;
             a.actn = Actn.Get();
             mdf = false;
         }

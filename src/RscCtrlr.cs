@@ -61,7 +61,7 @@ namespace c7
             lps = c.Lps;
             // ia becomes a suffix on the icon library file name and stays empty when JmpIcn is
             // zero or less.
-            ia = c.JmpIcn > 0 ? c.ToString() : "";
+            ia = c.JmpIcn > 0 ? c.JmpIcn.ToString() : "";
             // Same scale as last time means no checks or prompts, only loading.
             if (c.dpi == dpi)
             { SetUp(dpi); return; }

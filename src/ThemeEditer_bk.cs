@@ -449,9 +449,11 @@ namespace c7
             {
                 return;
             }
-            // The change event only fires when tc.Del reports a deletion. id is left as it was.
+            // The change event only fires when tc.Del reports a deletion. id no longer names a
+            // saved theme, so a later save appends instead of overwriting the next one.
             if (tc.Del(id))
             {
+                id = -1;
                 cj.Invoke(this, new EventArgs());
             }
         }

@@ -225,6 +225,7 @@ namespace c7
 			this.CntTbx.TextAlign = HorizontalAlignment.Right;
 			this.tips.SetToolTip(this.CntTbx, "秒で指定します");
 			this.CntTbx.Visible = false;
+			this.CntTbx.TextChanged += new EventHandler(this.O_Changed);
 			// 
 			// Actn
 			// 
@@ -499,6 +500,7 @@ namespace c7
 		internal void Clear(Timr t)
 		{
 			tLoad(t,-1);
+			tID = 0;
 			actv = false;
 		}
 

@@ -150,6 +150,7 @@ namespace c7
             else
                 if (TE.Check(ref cnf, tm))
                     TimrUpDate();
+                else return;
 
             DialogResult = DialogResult.OK;
             Close();

@@ -144,13 +144,11 @@ namespace c7 {
           _sf.Alignment = StringAlignment.Far;
           break;
       }
-      // Top maps to Far and Bottom to Near for the line placement; this is the reverse of the
-      // usual StringAlignment meaning.
       switch (_tca) {
         case ContentAlignment.TopLeft:
         case ContentAlignment.TopCenter:
         case ContentAlignment.TopRight:
-          _sf.LineAlignment = StringAlignment.Far;
+          _sf.LineAlignment = StringAlignment.Near;
           break;
         case ContentAlignment.MiddleLeft:
         case ContentAlignment.MiddleCenter:
@@ -160,7 +158,7 @@ namespace c7 {
         case ContentAlignment.BottomLeft:
         case ContentAlignment.BottomCenter:
         case ContentAlignment.BottomRight:
-          _sf.LineAlignment = StringAlignment.Near;
+          _sf.LineAlignment = StringAlignment.Far;
           break;
       }
     }
