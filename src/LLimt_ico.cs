@@ -101,7 +101,9 @@ namespace c7
 			int	rows	= Math.Max(1, (icons.Count + cols - 1) / cols);
 			int	ph		= 6 + Math.Min(rows, mrows) * 50;
 			int	y		= ph + 4;
-			icPnl.Size	= new Size((int)(284 * dpi), (int)(ph * dpi));
+			// スクロールする時は縦スクロールバーの分だけ広げる
+			int	sw		= rows > mrows ? SystemInformation.VerticalScrollBarWidth : 0;
+			icPnl.Size	= new Size((int)(284 * dpi) + sw, (int)(ph * dpi));
 			// 画像
 			if(sel){
 				ex	= new ExLbl(true);
@@ -112,8 +114,8 @@ namespace c7
 				this.Controls.Add(ex);
 				y	+= 36;
 			}
-			OKBtn.Location	= new Point((int)(241 * dpi), (int)(y * dpi));
-			this.ClientSize	= new Size((int)(284 * dpi), (int)((y + 33) * dpi));
+			OKBtn.Location	= new Point((int)(241 * dpi) + sw, (int)(y * dpi));
+			this.ClientSize	= new Size((int)(284 * dpi) + sw, (int)((y + 33) * dpi));
 		}
 		////////////////////////////////////////////////////////////
 		// 参照ファイル指定が選択された

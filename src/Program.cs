@@ -63,31 +63,37 @@ namespace c7
         /// </summary>
         internal static Thread ListenArgs(string pipe, Control ui, Action<string[]> job)
         {
+            NamedPipeServerStream s = new NamedPipeServerStream(pipe, PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
             Thread t = new Thread(() =>
             {
                 while (!ui.IsDisposed)
                 {
-                    using (NamedPipeServerStream s = new NamedPipeServerStream(pipe, PipeDirection.In, 1))
+                    s.WaitForConnection();
+                    NamedPipeServerStream c = s;
+                    // 次の受け口を先に作る(受け口が途切れる間に来た送り手を取りこぼさない)
+                    s = new NamedPipeServerStream(pipe, PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
+                    string[] a;
+                    try
                     {
-                        s.WaitForConnection();
-                        string[] a;
-                        try
-                        {
-                            BinaryReader r = new BinaryReader(s, Encoding.UTF8);
-                            a = new string[r.ReadInt32()];
-                            for (int i = 0; i < a.Length; i++)
-                                a[i] = r.ReadString();
-                        }
-                        catch (IOException)
-                        {
-                            // 途中で切れた送り手は無視して次を待つ
-                            continue;
-                        }
-                        if (ui.IsDisposed)
-                            return;
-                        ui.BeginInvoke(job, new object[] { a });
+                        BinaryReader r = new BinaryReader(c, Encoding.UTF8);
+                        a = new string[r.ReadInt32()];
+                        for (int i = 0; i < a.Length; i++)
+                            a[i] = r.ReadString();
                     }
+                    catch (IOException)
+                    {
+                        // 途中で切れた送り手は無視して次を待つ
+                        continue;
+                    }
+                    finally
+                    {
+                        c.Dispose();
+                    }
+                    if (ui.IsDisposed)
+                        break;
+                    ui.BeginInvoke(job, new object[] { a });
                 }
+                s.Dispose();
             }) { IsBackground = true, Name = "c7 args" };
             t.Start();
             return t;

@@ -21,8 +21,8 @@ namespace c7
         /// Lowercase hex digests, compared by exact string equality with SHa output, so ToString
         /// must keep emitting lowercase two-digit pairs.
         /// </summary>
-        const string ha96rsc = @"0367df5a68f69c80f9be3ed191455317ba5b5cc91a96ad909e5e8d47449a0f3f";
-        const string ha96icl = @"40fe0a3a25dea8cf42f1a9bf92f8145614cd90ccfd0e54d4910e9fb44ce454f3";
+        const string ha96rsc = @"1b81a6e1a89a6f00a4b0651538d26c410033e2732094e9f27d1da8668841a716";
+        const string ha96icl = @"5a18b5c1195cc8fc56596d4c14741203870051f6d3084a30a6cb27fafa587a89";
         const string ha120rsc = @"a872b1d7ea370c9dbe569a91d57d482228c7c7d88a7115e029122fb4cd9037eb";
         const string ha120icl = @"77ea42a9fad6a37a4a0553ad03d8d570383d1f14b28ad3b2974b0e0513069b91";
         const string ha144rsc = @"703b32b167f39e44ea201de6a32fb1ce955b2173131ce541e66de9be570391d0";

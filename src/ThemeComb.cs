@@ -97,9 +97,10 @@ namespace c7 {
 				g.FillRectangle(bb, r);
 			}
 			int	tx	= r.X + (int)(44f * dpi);		// タイトルの開始位置（文字盤の右）
+			int	ty	= r.Y + (r.Height - TextRenderer.MeasureText(g, "あ", Font).Height) / 2;	// 垂直方向中央
 			if(e.Index < 0 || e.Index >= Items.Count){
 				// アイテムが無い場合は現在のテキスト
-				TxR.Draw(g, Text, Font, ForeColor, new Rectangle(tx, r.Y, r.Width - (tx - r.X), r.Height));
+				TxR.Draw(g, Text, Font, ForeColor, tx, ty);
 				return;
 			}
 			Theme		t	= (Theme)Items[e.Index];
@@ -112,7 +113,7 @@ namespace c7 {
 			int	isz	= (int)(32f * dpi);
 			g.DrawImage(p.face, new Rectangle(r.X + (int)(4f * dpi), r.Y + (r.Height - isz) / 2, isz, isz));
 			// タイトルはテーマの文字色
-			TxR.Draw(g, t.Title, Font, t.ForeColor, new Rectangle(tx, r.Y, r.Width - (tx - r.X), r.Height));
+			TxR.Draw(g, t.Title, Font, t.ForeColor, tx, ty);
 			// ドロップダウンで選択中の項目は枠で示す
 			if((e.State & DrawItemState.Selected) == DrawItemState.Selected && (e.State & DrawItemState.ComboBoxEdit) != DrawItemState.ComboBoxEdit){
 				using(Pen pn = new Pen(ForeColor, 2f * dpi)){

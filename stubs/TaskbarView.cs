@@ -33,7 +33,7 @@ namespace c7
 			ShowInTaskbar = false;
 			StartPosition = FormStartPosition.Manual;
 			Font = new Font("Meiryo UI", 9);
-			ClientSize = new Size(8 + Btns * 40, 150);
+			ClientSize = new Size(8 + Btns * 68, 160);
 			Rectangle wa = Screen.PrimaryScreen.WorkingArea;
 			Location = new Point(wa.Left + 4, wa.Bottom - Height - 4);
 
@@ -47,11 +47,12 @@ namespace c7
 			for (int i = 0; i < Btns; i++)
 			{
 				int id = i;
-				btns[i] = new Button() { Bounds = new Rectangle(4 + i * 40, 74, 36, 36), ImageAlign = ContentAlignment.MiddleCenter };
+				// The button's text is its tooltip, so the slots can be told apart where the art is blank.
+				btns[i] = new Button() { Bounds = new Rectangle(4 + i * 68, 74, 64, 48), TextImageRelation = TextImageRelation.ImageAboveText, Font = new Font("Meiryo UI", 7) };
 				btns[i].Click += (s, e) => ButtonClick(id);
 				Controls.Add(btns[i]);
 			}
-			jump.SetBounds(4, 116, ClientSize.Width - 8, 28);
+			jump.SetBounds(4, 126, ClientSize.Width - 8, 28);
 			jump.Text = "ジャンプリスト";
 			jump.Click += (s, e) => ShowJumpList();
 			Controls.AddRange(new Control[] { icon, title, overlay, prog, progText, jump });
@@ -130,7 +131,8 @@ namespace c7
 				if (t == null)
 					continue;
 				Image oi = btns[i].Image;
-				btns[i].Image = t.Image == null ? null : new Bitmap(t.Image, 24, 24);
+				btns[i].Image = t.Image == null ? null : new Bitmap(t.Image, 20, 20);
+				btns[i].Text = t.Tooltip;
 				if (oi != null)
 					oi.Dispose();
 				tips.SetToolTip(btns[i], t.Tooltip);

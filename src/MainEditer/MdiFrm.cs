@@ -253,6 +253,11 @@ namespace c7.MainEditer {
 			}
 			BackgroundImage = im;
 		}
+		/// <summary>
+		/// A size set from code ends no user resize, so ResizeEnd is not raised for it; this takes
+		/// it through the same handler.
+		/// </summary>
+		internal void SizeEnd() { MdiFrm_ResizeEnd(this, EventArgs.Empty); }
 		private void MdiFrm_Click(object s, EventArgs e) {
 			OnSelect(s, e);
 		}

@@ -572,7 +572,7 @@ namespace c7.MainEditer
 		public Size Size
 		{
 			get { return m.ClientSize; }
-			set { m.ClientSize = value; }
+			set { m.ClientSize = value; m.SizeEnd(); }
 		}/* size */
 
 		/// <summary>メイン画面の日時書式</summary>

@@ -23,8 +23,8 @@ namespace c7.Tests
 
         static Rectangle Wa { get { return Screen.PrimaryScreen.WorkingArea; } }
 
-        [Fact]
-        public void Editor_WritesBackOnlyEditedLayout_AndReloadDropsEdits()
+        /// <summary>Runs a with an editor loaded from a fresh config whose folder lies under a temp HOME.</summary>
+        static void WithEditor(Action<cnf, MainEdtr, MdiFrm, MdiPrp> a)
         {
             string home = Path.Combine(Path.GetTempPath(), "c7lay_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
@@ -36,32 +36,11 @@ namespace c7.Tests
                 var c = new cnf();
                 c.M1 = new MainEdit(); c.M1.DefSet(MainFrm.dpi);
                 c.M2 = new MainEdit(); c.M2.DefSet2(MainFrm.dpi);
-                MainEdit o1 = c.M1, o2 = c.M2;
-                Rectangle r0 = o1.Tvp.Rct;
                 using (var ed = new MainEdtr())
                 {
                     ed.cLoad(ref c);
-                    var f1 = (MdiFrm)typeof(MainEdtr).GetField("f1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ed);
-                    var p1 = (MdiPrp)typeof(MainEdtr).GetField("p1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ed);
-                    var tv = f1.Controls.OfType<VPCntrl>().First(v => v.Title == "時刻");
-                    Rectangle r = tv.Rctngle; r.Offset(5, 7);
-                    tv.Rctngle = r;
-                    // The panel follows the changed part, and the edit stays in the editor's copy.
-                    Assert.Equal("時刻", p1.cb.SelectedItem.ToString());
-                    Assert.Equal(r0, c.M1.Tvp.Rct);
-
-                    ed.cSave(ref c);
-                    Assert.Equal(r, c.M1.Tvp.Rct);
-                    Assert.Same(o2, c.M2);
-
-                    // A reload drops new edits: nothing is written back afterwards.
-                    MainEdit s1 = c.M1;
-                    tv = f1.Controls.OfType<VPCntrl>().First(v => v.Title == "時刻");
-                    r.Offset(3, 3); tv.Rctngle = r;
-                    ed.cLoad(ref c);
-                    ed.cSave(ref c);
-                    Assert.Same(s1, c.M1);
-                    Assert.NotEqual(r, c.M1.Tvp.Rct);
+                    var fl = BindingFlags.NonPublic | BindingFlags.Instance;
+                    a(c, ed, (MdiFrm)typeof(MainEdtr).GetField("f1", fl).GetValue(ed), (MdiPrp)typeof(MainEdtr).GetField("p1", fl).GetValue(ed));
                 }
             }
             finally
@@ -70,6 +49,48 @@ namespace c7.Tests
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", ox);
                 Directory.Delete(home, true);
             }
+        }
+
+        static VPCntrl Part(MdiFrm f, string t) { return f.Controls.OfType<VPCntrl>().First(v => v.Title == t); }
+
+        [Fact]
+        public void Editor_WritesBackOnlyEditedLayout_AndReloadDropsEdits()
+        {
+            WithEditor((c, ed, f1, p1) =>
+            {
+                MainEdit o2 = c.M2;
+                Rectangle r0 = c.M1.Tvp.Rct;
+                var tv = Part(f1, "時刻");
+                Rectangle r = tv.Rctngle; r.Offset(5, 7);
+                tv.Rctngle = r;
+                // The panel follows the changed part, and the edit stays in the editor's copy.
+                Assert.Equal("時刻", p1.cb.SelectedItem.ToString());
+                Assert.Equal(r0, c.M1.Tvp.Rct);
+
+                ed.cSave(ref c);
+                Assert.Equal(r, c.M1.Tvp.Rct);
+                Assert.Same(o2, c.M2);
+
+                // A reload drops new edits: nothing is written back afterwards.
+                MainEdit s1 = c.M1;
+                r.Offset(3, 3); Part(f1, "時刻").Rctngle = r;
+                ed.cLoad(ref c);
+                ed.cSave(ref c);
+                Assert.Same(s1, c.M1);
+                Assert.NotEqual(r, c.M1.Tvp.Rct);
+            });
+        }
+
+        [Fact]
+        public void Editor_SizeFromGrid_ReachesTheLayout()
+        {
+            WithEditor((c, ed, f1, p1) =>
+            {
+                var em = p1.cb.Items.OfType<EMain>().Single();
+                em.Size = new Size(240, 130);
+                ed.cSave(ref c);
+                Assert.Equal(new Size(240, 130), c.M1.Main.Rct.Size);
+            });
         }
 
         [Fact]

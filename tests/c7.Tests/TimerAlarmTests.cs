@@ -184,7 +184,7 @@ namespace c7.Tests
             internal Form f = new Form();
             internal TimrCtrlr tc = new TimrCtrlr();
             internal AlrmCtrlr ac = new AlrmCtrlr();
-            internal TmbsCtrlr tb = new TmbsCtrlr();
+            internal TmbsCtrlr tb = new TmbsCtrlr { tips = new ToolTip() };
             internal Tabs(cnf c)
             {
                 TextBox dsps = new TextBox(); CheckBox lp = new CheckBox(), ao = new CheckBox(), to = new CheckBox();
@@ -281,6 +281,9 @@ namespace c7.Tests
             C.Alrms.Add(A("朝", Atype.eday, DateTime.Now.AddHours(1)));
             Timr t = T("作業", 60, 21);
             C.Timrs.Add(t);
+            cnf c = C;
+            c.dpi = 1f;
+            RscCtrlr.SetUp(1f, ref c);                            // the dialog's icon
             using (TimrFrm f = new TimrFrm(C))
             {
                 ToolStripComboBox cbx = Fld<ToolStripComboBox>(f, "cbx");
