@@ -61,7 +61,7 @@ namespace c7
 			// until then.
 			if (!RscCtrlr.Actv) return;
 			
-			using (var ga = e.Graphics)
+			var ga = e.Graphics;
 			{
 				e.DrawBackground();
 				ga.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;

@@ -2803,7 +2803,9 @@ namespace c7
         {
             try
             {
-                using (Process p = new Process())
+                // Not disposed: Mono's Process.Dispose ends the asynchronous error read, which the
+                // .NET Framework keeps going after Close.
+                Process p = new Process();
                 {
                     // The error buffer is shared by every command and is cleared when each new
                     // command starts.

@@ -172,8 +172,8 @@ namespace c7
             // Index -1 is passed to tc.UD on the new-theme path. The new entry is then assumed to
             // be the last item.
             tc.UD(-1, new Theme(TitleTbx.Text, (string)bgiPnl.Tag, (string)AlgPbx.Tag,
-                                   (string)DigPbx.Tag, ((Color)CCmb.SelectedItem).Name, TskPnl.ForeColor.Name,
-                                   ((Color)TskPbx.Tag).Name
+                                   (string)DigPbx.Tag, ((Color)CCmb.SelectedItem).Name, ((Color)TskPbx.Tag).Name,
+                                   TskPnl.ForeColor.Name
                                    ));
             // id now points at the appended theme, so further saves update it instead of adding it
             // again.

@@ -24,6 +24,8 @@ namespace c7
 		private readonly ContextMenuStrip jumpMenu = new ContextMenuStrip();
 		private readonly ToolTip tips = new ToolTip();
 		private bool pending;
+		/// <summary>ShowInTaskbar has no event: the owner's place on the taskbar is looked at now and then.</summary>
+		private readonly Timer watch = new Timer() { Interval = 1000 };
 
 		internal TaskbarView(TaskbarManager m)
 		{
@@ -44,18 +46,28 @@ namespace c7
 			prog.SetBounds(4, 50, ClientSize.Width - 110, 18);
 			prog.Minimum = 0;
 			progText.SetBounds(ClientSize.Width - 102, 50, 100, 18);
+			// Hidden buttons take no room, as on the taskbar's thumbnail toolbar.
+			FlowLayoutPanel bar = new FlowLayoutPanel() { Bounds = new Rectangle(2, 72, ClientSize.Width - 4, 52), WrapContents = false };
 			for (int i = 0; i < Btns; i++)
 			{
 				int id = i;
 				// The button's text is its tooltip, so the slots can be told apart where the art is blank.
-				btns[i] = new Button() { Bounds = new Rectangle(4 + i * 68, 74, 64, 48), TextImageRelation = TextImageRelation.ImageAboveText, Font = new Font("Meiryo UI", 7) };
+				btns[i] = new Button() { Size = new Size(64, 48), Margin = new Padding(2), TextImageRelation = TextImageRelation.ImageAboveText, Font = new Font("Meiryo UI", 7) };
 				btns[i].Click += (s, e) => ButtonClick(id);
-				Controls.Add(btns[i]);
+				bar.Controls.Add(btns[i]);
 			}
+			Controls.Add(bar);
 			jump.SetBounds(4, 126, ClientSize.Width - 8, 28);
 			jump.Text = "ジャンプリスト";
 			jump.Click += (s, e) => ShowJumpList();
 			Controls.AddRange(new Control[] { icon, title, overlay, prog, progText, jump });
+			watch.Tick += (s, e) =>
+			{
+				Form o = tbm.Owner;
+				if (o != null && !o.IsDisposed && o.ShowInTaskbar != Visible)
+					Sync();
+			};
+			watch.Start();
 		}
 
 		protected override bool ShowWithoutActivation { get { return true; } }
@@ -190,6 +202,7 @@ namespace c7
 				e.Cancel = true;
 				return;
 			}
+			watch.Stop();
 			base.OnFormClosing(e);
 		}
 	}

@@ -170,6 +170,8 @@ namespace c7.Tests
                 send();
                 for (int i = 0; i < 200 && got == null; i++) { Application.DoEvents(); Thread.Sleep(25); }
             }
+            // With the form gone, one more caller lets the listener end and remove its pipe.
+            using (var c = new NamedPipeClientStream(".", pipe, PipeDirection.Out)) c.Connect(2000);
             thread = tid;
             return got;
         }

@@ -184,26 +184,12 @@ namespace c7.Tests
                 ed.mdfied += (s, e) => { };
                 cmb.SelectedIndex = 1;
                 ed.CustmSet(1);
-                AnswerYes(() => typeof(ThemeEditer).GetMethod("DelBtn_Click", IP).Invoke(ed, new object[] { null, EventArgs.Empty }));
+                using (new DialogCloser(DialogResult.Yes))
+                    typeof(ThemeEditer).GetMethod("DelBtn_Click", IP).Invoke(ed, new object[] { null, EventArgs.Empty });
                 Assert.Equal(new[] { "A", "C" }, Titles(cmb.Items));
                 ((TextBox)typeof(ThemeEditer).GetField("TitleTbx", IP).GetValue(ed)).Text = "B2";
                 ed.SV();
                 Assert.Equal(new[] { "A", "C", "B2" }, Titles(cmb.Items));
-            }
-        }
-
-        /// <summary>Runs a that shows a Yes/No message box, and answers Yes.</summary>
-        static void AnswerYes(Action a)
-        {
-            using (var t = new Timer { Interval = 200 })
-            {
-                t.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms)
-                        if (f.Modal) { t.Stop(); f.DialogResult = DialogResult.Yes; return; }
-                };
-                t.Start();
-                a();
             }
         }
 

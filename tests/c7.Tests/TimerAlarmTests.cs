@@ -20,6 +20,7 @@ namespace c7.Tests
     {
         const BindingFlags NP = BindingFlags.Instance | BindingFlags.NonPublic;
         readonly string dir = Path.Combine(Path.GetTempPath(), "c7ta_" + Guid.NewGuid().ToString("N"));
+        readonly string xdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         readonly cnf C;
 
         public TimerAlarmTests()
@@ -30,7 +31,11 @@ namespace c7.Tests
                 Tmbs = new Collection<Thmb>(Enumerable.Range(0, 7).Select(i => new Thmb()).ToList()) };
             CDAs.cn = C;
         }
-        public void Dispose() { try { Directory.Delete(dir, true); } catch { } }
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdg);
+            try { Directory.Delete(dir, true); } catch { }
+        }
 
         static DateTime D(string s) { return DateTime.ParseExact(s, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture); }
         static object Call(object o, string m, params object[] a)
@@ -314,6 +319,7 @@ namespace c7.Tests
         public void AlrmEditer_keeps_no_save_while_hidden_for_once_only()
         {
             AlrmEditer ae = new AlrmEditer();
+            new Form().Controls.Add(ae);                          // as on a settings tab not shown
             ae.Mode_Edit(A("朝", Atype.once, DateTime.Now.AddHours(1), onDel: true), 0);
             Assert.True(ae.GetAlrm().onDel);
             ae.Mode_Edit(A("朝", Atype.eday, DateTime.Now.AddHours(1), onDel: true), 0);
