@@ -131,6 +131,26 @@ namespace c7.Tests
         }
 
         [Fact]
+        public void Cmd_that_fails_shows_its_stderr()
+        {
+            string old = Environment.GetEnvironmentVariable("ComSpec");
+            Environment.SetEnvironmentVariable("ComSpec", Stub());
+            try
+            {
+                MainFrm m = Frm();
+                string f = Path.Combine(dir, "none");
+                Assert.True((bool)Call(m, "CMD", new EAction { Actn = AAction.cmd, APas = "ls " + f }));
+
+                // The dialog comes from the error reader's thread once the command's stderr ends.
+                Form d = null;
+                Assert.True(Wait(() => (d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Text.StartsWith("c7:コマンド実行"))) != null));
+                d.Invoke(new Action(d.Close));
+                Assert.Contains(f, (string)typeof(MainFrm).GetField("cErr", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m));
+            }
+            finally { Environment.SetEnvironmentVariable("ComSpec", old); }
+        }
+
+        [Fact]
         public void Cmd_that_cannot_start_shows_the_error_and_returns_false()
         {
             string old = Environment.GetEnvironmentVariable("ComSpec");

@@ -66,6 +66,8 @@ namespace c7.Tests
                         f.DialogResult = r;
                     }
             };
+            // Messages left in the queue by earlier tests would end the first modal loop at once.
+            Application.DoEvents();
             tm.Start();
             try { act(); } finally { tm.Stop(); tm.Dispose(); }
             return seen;
