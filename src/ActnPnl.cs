@@ -777,7 +777,7 @@ namespace c7 {
                   using (Process p = new Process()) {
                      // With the Framework's default shell execute, a URL opens in the default
                      // browser.
-                     p.StartInfo.FileName = ActnTbx.Text;
+                     TActionNativeMethods.SetOpen(p, ActnTbx.Text);
                      p.Start();
                   }
                } catch (Exception x) {
@@ -788,7 +788,7 @@ namespace c7 {
             case AAction.nTsk:
                try {
                   using (Process p = new Process()) {
-                     p.StartInfo.FileName = ActnTbx.Text;
+                     TActionNativeMethods.SetOpen(p, ActnTbx.Text);
                      p.Start();
                   }
                } catch (Exception x) {

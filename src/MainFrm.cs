@@ -2297,7 +2297,7 @@ namespace c7
         {
             using(var p = new Process())
             {
-                p.StartInfo.FileName = "http://products.example/C7?v="+Application.ProductVersion;
+                TActionNativeMethods.SetOpen(p, "http://products.example/C7?v="+Application.ProductVersion);
                 p.Start();
             }
         }
@@ -2697,7 +2697,7 @@ namespace c7
                         if(a.APas.StartsWith("http") ||File.Exists(a.APas)) {
                             using(var p = new Process())
                             {
-                                p.StartInfo.FileName = a.APas;
+                                TActionNativeMethods.SetOpen(p, a.APas);
                                 p.Start();
                             }
 
@@ -2718,7 +2718,7 @@ namespace c7
                     case AAction.http:
                         using(var p = new Process())
                         {
-                            p.StartInfo.FileName = a.APas;
+                            TActionNativeMethods.SetOpen(p, a.APas);
                             p.Start();
                         }
 
@@ -2879,7 +2879,7 @@ namespace c7
                 case AAction.http:
                     using(Process p = new Process())
                     {
-                        p.StartInfo.FileName = a.APas;
+                        TActionNativeMethods.SetOpen(p, a.APas);
                         p.Start();
                     }
                     break;
@@ -2887,7 +2887,7 @@ namespace c7
                     if(a.APas.StartsWith("http") || File.Exists(a.APas)) {
                         using(Process p = new Process())
                         {
-                            p.StartInfo.FileName = a.APas;
+                            TActionNativeMethods.SetOpen(p, a.APas);
                             p.Start();
                         }
                     }

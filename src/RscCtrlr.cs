@@ -447,7 +447,7 @@ namespace c7
 
         /// <summary>
         /// The key "http" becomes "tsk" or the name Gethttp returns; keys not in the cache are
-        /// passed to GetIcn.
+        /// passed to GetIcn, and a file the shell has no icon for gets "tsk", as "http" does.
         /// </summary>
         internal static Bitmap GetABmp(string ky)
         {
@@ -461,7 +461,7 @@ namespace c7
             }
             if (GetActnBmp.ContainsKey(ky))
                 return GetActnBmp[ky];
-            return GetIcn(ky);
+            return GetIcn(ky) ?? GetActnBmp["tsk"];
         }
 
         internal static Bitmap MkIcon(bool alm, string ky)

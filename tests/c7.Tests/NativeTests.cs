@@ -56,7 +56,10 @@ namespace c7.Tests
                 .Invoke(o is Type ? null : o, a);
         }
 
-        /// <summary>Runs f while a timer closes each dialog it opens, and gives their titles.</summary>
+        /// <summary>
+        /// Runs f while a timer closes each dialog it opens on this thread (other test classes may
+        /// have forms open at the same time), and gives their titles.
+        /// </summary>
         static List<string> Dialogs(Action f)
         {
             var seen = new List<string>();
@@ -64,7 +67,7 @@ namespace c7.Tests
             {
                 t.Tick += (s, e) =>
                 {
-                    foreach (Form d in Application.OpenForms.Cast<Form>().ToList())
+                    foreach (Form d in Application.OpenForms.Cast<Form>().Where(d => d.Modal && !d.InvokeRequired).ToList())
                     { seen.Add(d.Text); d.Close(); }
                 };
                 t.Start();
@@ -112,6 +115,27 @@ namespace c7.Tests
             rcv.Client.ReceiveTimeout = 300;
             IPEndPoint from = null;
             Assert.Throws<SocketException>(() => rcv.Receive(ref from));
+        }
+
+        // ---- URL ----
+
+        [Fact]
+        public void Url_action_hands_the_url_to_the_desktop_opener()
+        {
+            string bin = Path.Combine(dir, "bin"), got = Path.Combine(dir, "opened");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + got + "\n");
+            Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            string old = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + old);
+            try
+            {
+                typeof(MainFrm).GetMethod("REAction", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(EAction) }, null)
+                    .Invoke(Frm(), new object[] { new EAction { Actn = AAction.http, APas = "http://example.invalid/c7" } });
+                Assert.True(Wait(() => File.Exists(got) && File.ReadAllText(got).Length > 0));
+                Assert.Equal("http://example.invalid/c7", File.ReadAllText(got).Trim());
+            }
+            finally { Environment.SetEnvironmentVariable("PATH", old); }
         }
 
         // ---- commands through ComSpec ----
