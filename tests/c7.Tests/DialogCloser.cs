@@ -11,17 +11,19 @@ namespace c7.Tests
     internal sealed class DialogCloser : IDisposable
     {
         readonly Timer t = new Timer { Interval = 100 };
+        bool live = true;   // a tick still queued after Dispose must not answer a later dialog
 
         internal DialogCloser(DialogResult answer = DialogResult.OK)
         {
             t.Tick += (s, e) =>
             {
+                if (!live) return;
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
                     f.DialogResult = answer;
             };
             t.Start();
         }
 
-        public void Dispose() { t.Dispose(); }
+        public void Dispose() { live = false; t.Dispose(); }
     }
 }

@@ -65,13 +65,16 @@ namespace c7.Tests
             var seen = new List<string>();
             using (var t = new System.Windows.Forms.Timer { Interval = 300 })
             {
+                bool live = true;   // a tick still queued after f ends must not close a later dialog
                 t.Tick += (s, e) =>
                 {
+                    if (!live) return;
                     foreach (Form d in Application.OpenForms.Cast<Form>().Where(d => d.Modal && !d.InvokeRequired).ToList())
                     { seen.Add(d.Text); d.Close(); }
                 };
                 t.Start();
                 f();
+                live = false;
                 t.Stop();
             }
             return seen;

@@ -57,8 +57,10 @@ namespace c7.Tests
         {
             var seen = new List<string>();
             var tm = new Timer { Interval = 50 };
+            bool live = true;   // a tick still queued after act ends must not answer the next test's box
             tm.Tick += (s, e) =>
             {
+                if (!live) return;
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                     if (f.GetType().Name == "MessageBoxForm")
                     {
@@ -69,7 +71,7 @@ namespace c7.Tests
             // Messages left in the queue by earlier tests would end the first modal loop at once.
             Application.DoEvents();
             tm.Start();
-            try { act(); } finally { tm.Stop(); tm.Dispose(); }
+            try { act(); } finally { live = false; tm.Stop(); tm.Dispose(); }
             return seen;
         }
 
@@ -222,15 +224,17 @@ namespace c7.Tests
             Assert.Empty(Answer(DialogResult.OK, () => Call(s.ac, "SVBtn_Click", null, null)));
             Assert.Equal("朝(1)", lv.Items[3].Text);
             Assert.NotEqual(11, s.ac.Get()[3].ID);
-            lv.Items[1].Selected = true;
-            Answer(DialogResult.Yes, () => Call(s.ac, "DLBtn_Click", null, null));
+            int copy = s.ac.Get()[3].ID;
+            // the editor still shows the saved copy: delete removes it
+            Assert.Single(Answer(DialogResult.Yes, () => Call(s.ac, "DLBtn_Click", null, null)));
             Assert.True(s.ac.Mdf);
 
             cnf c = C;
             s.ac.asave(ref c);
-            Assert.Equal(new[] { "朝", "朝(1)" }, C.Alrms.Select(a => a.title));
+            Assert.Equal(new[] { "朝", "昼" }, C.Alrms.Select(a => a.title));
+            Assert.False(C.Alrms[1].Actv);
             Assert.Same(s.ac.Get()[0], s.ac.Get(11));
-            Assert.Null(s.ac.Get(12));
+            Assert.Null(s.ac.Get(copy));
 
             string xml = Path.Combine(dir, "x_c7Alrms.xml");
             s.ac.Exp(xml);
@@ -238,7 +242,7 @@ namespace c7.Tests
             Assert.Empty(lv.Items);
             Assert.True(s.ac.Imp(xml));
             s.ac.asave(ref c);
-            Assert.Equal(new[] { "朝", "朝(1)" }, C.Alrms.Select(a => a.title));
+            Assert.Equal(new[] { "朝", "昼" }, C.Alrms.Select(a => a.title));
             Assert.Equal(11, C.Alrms[0].ID);
             s.f.Dispose();
         }
