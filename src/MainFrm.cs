@@ -2476,6 +2476,7 @@ namespace c7
                 }
 
                 IconSet( n );
+                Refresh();
             } ) );
         }
 
