@@ -85,7 +85,7 @@ namespace c7
 			sel	= selectable;
 			if(!sel){ this.Text = "登録アイコンのプレビュー"; }
 			for(int i = 0; i < icons.Count; i ++){
-				LLIcLbl	il = new LLIcLbl(
+				IcLbl	il = new IcLbl(
 					icons[i]
 					, i		// リスト内の位置が識別子
 					, sel
@@ -121,8 +121,8 @@ namespace c7
 		// 参照ファイル指定が選択された
 		private void ex_CChanged(object sender, EventArgs e){
 			foreach(Control o in icPnl.Controls){
-				if(o.GetType() == typeof(LLIcLbl)){
-					((LLIcLbl)o).Checked = false;
+				if(o.GetType() == typeof(IcLbl)){
+					((IcLbl)o).Checked = false;
 				}
 			}
 		}
@@ -136,8 +136,8 @@ namespace c7
 		// ラベル選択が変化したとき、現在選択ラベル以外のチェック状態を解除する
 		private void il_CChanged(object s, EventArgs e){
 			foreach(Control o in icPnl.Controls){
-				if(o.GetType() == typeof(LLIcLbl)){
-					LLIcLbl cl = (LLIcLbl)o;
+				if(o.GetType() == typeof(IcLbl)){
+					IcLbl cl = (IcLbl)o;
 					if(!ReferenceEquals(cl, s) && cl.Checked){
 						cl.Checked = false;
 					}
@@ -148,7 +148,7 @@ namespace c7
 		////////////////////////////////////////////////////////////
 		// アイコンがダブルクリックされたら選択して閉じる
 		private void il_DClick(object s, EventArgs e){
-			((LLIcLbl)s).Checked = true;
+			((IcLbl)s).Checked = true;
 			Close();
 		}
 		////////////////////////////////////////////////////////////
@@ -162,8 +162,8 @@ namespace c7
 			if(ic == null){ return; }
 			if(ic.GetType() == typeof(int)){
 				foreach(Control o in icPnl.Controls){
-					if(o.GetType() == typeof(LLIcLbl)){
-						LLIcLbl	il	= (LLIcLbl)o;
+					if(o.GetType() == typeof(IcLbl)){
+						IcLbl	il	= (IcLbl)o;
 						if(il.Idx == (int)ic){
 							il.Checked	= true;
 							return;
@@ -181,8 +181,8 @@ namespace c7
 				return	ex.fps;
 			}
 			foreach(Control o in icPnl.Controls){
-				if(o.GetType() == typeof(LLIcLbl)){
-					LLIcLbl	il	= (LLIcLbl)o;
+				if(o.GetType() == typeof(IcLbl)){
+					IcLbl	il	= (IcLbl)o;
 					if(il.Checked){
 						return	il.Idx;
 					}
@@ -203,73 +203,6 @@ namespace c7
 		}
 		private void Close_Click(object sender, EventArgs e){
 			Close();
-		}
-	}
-	////////////////////////////////////////////////////////////
-	// LLimt_ico のアイコンタイル
-	// 40x40のタイルに32x32でアイコンを表示する（大きさが違う場合は伸縮）
-	// selectableでなければ選択しない（プレビュー用）
-	////////////////////////////////////////////////////////////
-	class LLIcLbl : UserControl {
-		private bool	ch;
-		internal bool Checked {
-			get{return ch;}
-			set{
-				if(ch == value){return;}
-				ch	= value;
-				BackColor = ch? Chk: Color.Transparent;
-				// 選択された時だけ通知（他のタイルの解除で繰り返さない）
-				if(ch){CChanged(this,new EventArgs());}
-			}
-		}
-		// 定数
-		private Color	hovBc	= Color.WhiteSmoke;	// ホバー背景
-		private Color	Chk		= Color.Gray;
-		// プロパティ
-		internal int	Idx		{get; private set;}	// アイコンリストの位置
-		private bool		sel;
-		private Bitmap		bmp;		// 表示アイコン
-		private Rectangle	irc;		// 表示位置
-		//
-		// イベント
-		internal event EventHandler DClick;
-		internal event EventHandler CChanged;
-		//
-		// x,y = デザイン上の表示座標
-		internal LLIcLbl(Bitmap b, int idx, bool selectable, int x, int y, float dpi) {
-			x	= (int)((float)x * dpi);
-			y	= (int)((float)y * dpi);
-			this.Size	= new System.Drawing.Size((int)(40.0f*dpi), (int)(40.0f*dpi));
-			this.Location	= new Point(x,y);
-			this.BackColor	= Color.Transparent;
-			bmp			= b;
-			Idx			= idx;
-			sel			= selectable;
-			irc			= new Rectangle((int)(4.0f*dpi), (int)(4.0f*dpi), (int)(32.0f*dpi), (int)(32.0f*dpi));
-			//
-			this.Paint += new PaintEventHandler(LLIcLbl_Paint);
-			this.MouseEnter += new EventHandler(LLIcLbl_MouseEnter);
-			this.MouseLeave += new EventHandler(LLIcLbl_MouseLeave);
-			if(sel){
-				this.Cursor	= Cursors.Hand;
-				this.Click += new EventHandler(LLIcLbl_Click);
-				this.DoubleClick += new EventHandler(LLIcLbl_DoubleClick);
-			}
-		}
-		private void LLIcLbl_Click(object sender, EventArgs e){
-			this.Checked = true;
-		}
-		private void LLIcLbl_Paint(object sender, PaintEventArgs e){
-			e.Graphics.DrawImage(bmp,irc);
-		}
-		private void LLIcLbl_MouseEnter(object sender, EventArgs e) {
-			BackColor	= ch? Chk : hovBc;
-		}
-		private void LLIcLbl_MouseLeave(object sender, EventArgs e) {
-			BackColor	= ch ? Chk : Color.Transparent;
-		}
-		private void LLIcLbl_DoubleClick(object sender, EventArgs e) {
-			DClick(this, e);
 		}
 	}
 }

@@ -17,12 +17,13 @@ namespace c7
         private static void Main(string[] args)
         {
             // 既に動作中のc7があれば、引数(ジャンプリストのタスクなど)を渡して終わる
-            if (SendArgs(PipeName(), args))
+            string pipe = PipeName();
+            if (SendArgs(pipe, args))
                 return;
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             MainFrm m = new MainFrm(args);
-            ListenArgs(PipeName(), m, m.ArgJob);
+            ListenArgs(pipe, m, m.ArgJob);
             Application.Run(m);
         }
 

@@ -206,6 +206,7 @@ namespace c7
 		private Color	Chk		= Color.Gray;
 		// プロパティ
 		internal string	fps		{get;set;}	//テーマ識別に識別に使う
+		internal int	Idx		{get; private set;}	// LLimt_ico: アイコンリストの位置
 		private Bitmap		bmp;		// 表示アイコン
 		private Rectangle	irc;		// 表示アイコンのrectアイコン自体が32x32です
 		//
@@ -237,6 +238,27 @@ namespace c7
 			this.DoubleClick += new EventHandler(IcLbl_DoubleClick);
 			this.MouseEnter += new EventHandler(IcLbl_MouseEnter);
 			this.MouseLeave += new EventHandler(IcLbl_MouseLeave);
+		}
+		// LLimt_ico用 b = 表示アイコン、idx = リスト内の位置
+		// selectableでなければ選択しない（プレビュー用）
+		internal IcLbl(Bitmap b, int idx, bool selectable, int x, int y, float dpi) {
+			x	= (int)((float)x * dpi);
+			y	= (int)((float)y * dpi);
+			this.Size	= new System.Drawing.Size((int)(40.0f*dpi), (int)(40.0f*dpi));
+			this.Location	= new Point(x,y);
+			this.BackColor	= Color.Transparent;
+			bmp			= b;
+			Idx			= idx;
+			irc			= new Rectangle((int)(4.0f*dpi), (int)(4.0f*dpi), (int)(32.0f*dpi), (int)(32.0f*dpi));
+			//
+			this.Paint += new PaintEventHandler(IcLbl_Paint);
+			this.MouseEnter += new EventHandler(IcLbl_MouseEnter);
+			this.MouseLeave += new EventHandler(IcLbl_MouseLeave);
+			if(selectable){
+				this.Cursor	= Cursors.Hand;
+				this.Click += new EventHandler(IcLbl_Click);
+				this.DoubleClick += new EventHandler(IcLbl_DoubleClick);
+			}
 		}
 		// ラベルクリック
 		private void IcLbl_Click(object sender, EventArgs e){
