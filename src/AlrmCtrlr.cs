@@ -548,7 +548,7 @@ namespace c7
             // A set ID is kept unless another alarm or a timer already holds it.
             if (li.Alrm.ID != 0 && !Contain(li.Alrm.ID, li))
                 return;
-            int id = li.Alrm.GetHashCode();
+            int id = li.Alrm.GetHashCode() & int.MaxValue;
             while (id == 0 || Contain(id, li))
                 id++;
             li.Alrm.ID = id;
@@ -767,7 +767,6 @@ namespace c7
         {
             al.title = a.title;
             al.Actv = a.Actv;
-            al.ID = a.ID;
             al.JActv = a.JActv;
             al.MIcon = a.MIcon;
             al.Sday = a.Sday;

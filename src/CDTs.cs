@@ -120,7 +120,7 @@ namespace c7
             {
                 if (t.title.Equals(lst[i].title))
                 {
-                    lst[i].Stop();
+                    lst[i].Pause();
                     lst[i].Dispose();
                     lst.RemoveAt(i);
 

@@ -1372,6 +1372,8 @@ namespace c7
             // Ignore marks the form as closing. EditEnd checks for it and skips rebuilding menus
             // and overlays after a dialog that was closed because the app is shutting down.
             DialogResult = DialogResult.Ignore;
+            // The tray icon goes at once; Mono's finalizer hangs on an icon still shown.
+            ntfy.Visible = false;
         }
 
         protected override void Dispose(bool disposing)
@@ -2704,7 +2706,7 @@ namespace c7
 
                             if( !a.hide )
                             {
-                                MKInfo( t , es , tmc , AAction.sound );
+                                MKInfo( t , es , tmc , a.Actn );
                                 AFlush();
                             }
                         }
@@ -2725,7 +2727,7 @@ namespace c7
 
                         if( !a.hide )
                         {
-                            MKInfo( t , es , tmc , AAction.sound );
+                            MKInfo( t , es , tmc , a.Actn );
                             AFlush();
                         }
 
@@ -2734,7 +2736,7 @@ namespace c7
                         WOL( a );
                         if( !a.hide )
                         {
-                            MKInfo( t , es , tmc , AAction.sound );
+                            MKInfo( t , es , tmc , a.Actn );
                             AFlush();
                         }
                         break;
@@ -2742,7 +2744,7 @@ namespace c7
                         CMD( a );
                         if( !a.hide )
                         {
-                            MKInfo( t , es , tmc , AAction.sound);
+                            MKInfo( t , es , tmc , a.Actn);
                             AFlush();
                         }
                         break;

@@ -547,7 +547,7 @@ namespace c7
                 return;
             // The starting ID comes from the hash code and is moved up by 1 until no other item
             // uses it.
-            int id = li.Timr.GetHashCode();
+            int id = li.Timr.GetHashCode() & int.MaxValue;
             while (Contain(id, li))
                 id++;
             li.Timr.ID = id;

@@ -36,14 +36,13 @@ namespace c7
         /// <summary>
         /// Writes the editor's values into the held timer instead of swapping it, so lists that
         /// hold this instance (such as the launcher's combo box) see the new values. The
-        /// thumbnail index is not edited by the editor, so it is kept.
+        /// thumbnail index and the ID are not edited by the editor, so they are kept.
         /// </summary>
         internal void F5(Timr t)
         {
             tm.title = t.title;
             tm.Tspn = t.Tspn;
             tm.Cnta = t.Cnta;
-            tm.ID = t.ID;
             tm.Actv = t.Actv;
             tm.StartDT = t.StartDT;
             tm.onDel = t.onDel;

@@ -179,10 +179,6 @@ namespace c7
 			c.M2.Main.Loc	= c.Loc;		// 設定内容をコントローラーへ再度反映
 			// サムネイル用ボタンの置換設定を確認する
 			c.DefSetThmb3();
-			// サムネイル用ボタンの初期化
-			c.Tmbs	= new System.Collections.ObjectModel.Collection<Thmb>{
-				null,null,null,null,null,null,null
-			};
 			// アラームのID採番と設定の転換
 			int	i;
 			for(i = 0; i < c.Alrms.Count; i ++){
@@ -257,8 +253,6 @@ namespace c7
 					c.Timrs[i].actn = ac;
 				}
 			}
-			// Entries in Tmbs may still be null from job1020, which this loop reads without
-			// checking.
 			for(int i = 0; i < c.Tmbs.Count; i ++){
 				EAction ac = c.Tmbs[i].actn;
 				if(acnv(ref ac , ref msg, "サムネイルボタン：" + c.Tmbs[i].title)){

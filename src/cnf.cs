@@ -429,7 +429,7 @@ namespace c7
         {
             // The hash code is only a starting point; it is raised by 1 until no other alarm or
             // timer holds that ID, so IDs stay unique across both lists.
-            int id = u.GetHashCode();
+            int id = u.GetHashCode() & int.MaxValue;
             while (Contain(u, id)) id++;
             ((IUnq)u).ID = id;
         }

@@ -14,8 +14,7 @@ namespace c7
 		NoProgress = 0,
 		Indeterminate = 0x1,
 		Normal = 0x2,
-		Error = 0x4,
-		Paused = 0x8
+		Error = 0x4
 	}
 
 	internal sealed class TaskbarManager

@@ -68,6 +68,8 @@ namespace c7
 					Sync();
 			};
 			watch.Start();
+			// The caption is the window's text as it is now, as on Windows' taskbar.
+			m.Owner.TextChanged += (s, e) => Sync();
 		}
 
 		protected override bool ShowWithoutActivation { get { return true; } }

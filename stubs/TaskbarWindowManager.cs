@@ -19,26 +19,17 @@ namespace c7
 		internal ThumbnailToolBarButton[] ThumbnailButtons { get; set; }
 	}
 
-	/// <summary>A window's tab in the taskbar's thumbnails, with its title.</summary>
+	/// <summary>
+	/// A window's tab in the taskbar's thumbnails, with its title. c7 makes no tabs, so none is
+	/// created and there is nothing to release.
+	/// </summary>
 	public sealed class TabbedThumbnail : IDisposable
 	{
-		internal TabbedThumbnail(IntPtr windowHandle, string title)
-		{
-			Title = title;
-			TaskbarWindow = TaskbarWindowManager.GetWindow(windowHandle);
-		}
+		public string Title { get; }
 
-		public string Title { get; set; }
+		internal TaskbarWindow TaskbarWindow { get; }
 
-		internal TaskbarWindow TaskbarWindow { get; private set; }
-
-		/// <summary>The tab leaves the taskbar with its window entry.</summary>
-		public void Dispose()
-		{
-			if (TaskbarWindow != null)
-				TaskbarWindowManager.Remove(TaskbarWindow.WindowHandle);
-			TaskbarWindow = null;
-		}
+		public void Dispose() { }
 	}
 
 	internal static class TaskbarWindowManager

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -98,6 +99,47 @@ namespace c7.Tests
             e.load();
             Assert.Equal("1.1.3.0", e.Ver);
             Assert.Equal(2, e.Alrms.Count);
+        }
+
+        [Fact]
+        public void SetIDGivesNonNegativeIDs()
+        {
+            var c = new cnf { Timrs = new System.Collections.ObjectModel.Collection<Timr>(), Alrms = new System.Collections.ObjectModel.Collection<Alrm>() };
+            for (int i = 0; i < 16; i++)
+            {
+                c.Timrs.Add(new Timr { title = "t" + i });
+                c.Alrms.Add(new Alrm { title = "a" + i });
+            }
+            c.SetID();
+            Assert.All(c.Timrs.Select(t => t.ID).Concat(c.Alrms.Select(a => a.ID)), id => Assert.True(id >= 0));
+        }
+
+        [Fact]
+        public void VupUpgradesA1010ConfigWithItsThumbnailSlot()
+        {
+            NewHome();
+            var c = new cnf();
+            c.load();
+            c.Ver = "1.0.1.0";
+            c.Tmbs = null;
+            DateTime n = DateTime.Now.Date.AddDays(1).AddHours(7);
+            c.Timrs.Add(new Timr { title = "t1", Thmb = 2, actn = new EAction { Actn = AAction.sound, APas = "c.mp3" } });
+            c.Timrs.Add(new Timr { title = "t2", actn = new EAction { Actn = AAction.sound, APas = "c.mp3" } });
+            c.Alrms.Add(new Alrm { title = "a1", Actv = true, ArType = Atype.eday, Atime = n, Nday = n, actn = new EAction { Actn = AAction.sound, APas = "a.mp3" } });
+            c.save();
+
+            var d = new cnf();
+            Assert.True(d.load());
+            using (new DialogCloser())
+                Assert.True(Vup.Start(ref d));
+
+            var e = new cnf();
+            e.load();
+            Assert.Equal("1.1.3.0", e.Ver);
+            Assert.True(File.Exists(Path.Combine(e.Lps, "old", "1010", "clock7_cnf.xml")));
+            Assert.Equal(new[] { "設定", "タイマー", "アラーム" }, e.Tmbs.Take(3).Select(t => t.title));
+            Assert.Equal(e.Timrs[0].ID, e.Tmbs[4].ID);
+            Assert.Equal("t1", e.Tmbs[4].title);
         }
     }
 }

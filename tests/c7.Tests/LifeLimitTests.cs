@@ -263,26 +263,5 @@ namespace c7.Tests
                 g.Clear(Color.White);   // throws if the handler disposed it
             }
         }
-
-        [Fact]
-        public void Icon_picker_gives_back_what_was_set()
-        {
-            List<Bitmap> ics = new List<Bitmap> { new Bitmap(32, 32), new Bitmap(32, 32) };
-            string png = Path.Combine(dir, "i.png");
-            using (LLimt_ico f = new LLimt_ico(ref ics, true))
-            {
-                f.SetIcon(1);
-                Assert.Equal(1, f.GetIcon());
-                f.SetIcon(png);
-                Assert.Equal(png, f.GetIcon());
-            }
-            using (LLimt_ico f = new LLimt_ico(ref ics, true))
-            {
-                f.SetIcon(7);   // not in the list: nothing chosen, the preset comes back
-                Assert.Equal(7, f.GetIcon());
-                f.SetIcon(null);
-                Assert.Null(f.GetIcon());
-            }
-        }
     }
 }

@@ -80,7 +80,7 @@ namespace c7.Tests
             return seen;
         }
 
-        static string Stub([CallerFilePath] string src = "")
+        internal static string Stub([CallerFilePath] string src = "")
         { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(src), "..", "..", "stubs", "cmd")); }
 
         static bool Wait(Func<bool> ok)

@@ -177,16 +177,6 @@ namespace c7.Tests
         }
 
         [Fact]
-        public void A_second_launch_hands_its_arguments_to_the_UI_thread_of_the_running_one()
-        {
-            string pipe = "c7t_" + Guid.NewGuid().ToString("N");
-            int tid;
-            var got = Receive(pipe, () => Assert.True(Program.SendArgs(pipe, new[] { "startT", "茶 3分" })), out tid);
-            Assert.Equal(new[] { "startT", "茶 3分" }, got);
-            Assert.Equal(Thread.CurrentThread.ManagedThreadId, tid);
-        }
-
-        [Fact]
         public void A_sender_that_breaks_off_does_not_stop_the_listener()
         {
             string pipe = "c7t_" + Guid.NewGuid().ToString("N");
@@ -206,12 +196,13 @@ namespace c7.Tests
         }
 
         [Fact]
-        public void Main_of_a_second_launch_ends_after_the_hand_off()
+        public void A_second_launch_hands_its_arguments_to_the_UI_thread_of_the_running_one()
         {
             int tid;
             var got = Receive(Program.PipeName(), () =>
-                typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "nAlrm" } }), out tid);
-            Assert.Equal(new[] { "nAlrm" }, got);
+                typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "startT", "茶 3分" } }), out tid);
+            Assert.Equal(new[] { "startT", "茶 3分" }, got);
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, tid);
         }
     }
 }

@@ -262,6 +262,37 @@ namespace c7.Tests
         }
 
         [Fact]
+        public void New_items_keep_a_positive_ID_when_saved_twice_before_OK()
+        {
+            Tabs s = new Tabs(C);
+            TimerEditer te = Fld<TimerEditer>(s.tc, "TE");
+            AlrmEditer ae = Fld<AlrmEditer>(s.ac, "AE");
+            for (int i = 0; i < 8; i++)
+            {
+                Call(s.tc, "AddBtn_Click", null, null);
+                foreach (string t in new[] { "t", "u" })
+                {
+                    te.Title = t + i;                            // a 0-second timer: its question is answered Yes
+                    Assert.Single(Answer(DialogResult.Yes, () => Call(s.tc, "SVBtn_Click", null, null)));
+                }
+                Call(s.ac, "AddBtn_Click", null, null);
+                Fld<DateTimePicker>(ae, "ADPickr").Value = DateTime.Now.AddDays(1);
+                foreach (string t in new[] { "a", "b" })
+                {
+                    ae.Title = t + i;
+                    Assert.Empty(Answer(DialogResult.OK, () => Call(s.ac, "SVBtn_Click", null, null)));
+                }
+            }
+            cnf c = C;
+            s.tc.tsave(ref c);
+            s.ac.asave(ref c);
+            Assert.Equal(8, C.Timrs.Count);
+            Assert.Equal(8, C.Alrms.Count);
+            Assert.All(C.Timrs.Select(t => t.ID).Concat(C.Alrms.Select(a => a.ID)), id => Assert.True(id > 0));
+            s.f.Dispose();
+        }
+
+        [Fact]
         public void Titles_are_unique_across_timers_and_alarms()
         {
             C.Alrms.Add(A("朝", Atype.eday, DateTime.Now.AddHours(1)));
