@@ -351,6 +351,18 @@ namespace c7
         /// 終了アラート
         /// </summary>
         /// <returns></returns>
+        /// <summary>
+        /// The alarm as a task of the tray menu and the jump list. For example, today gives
+        /// "今日(月) 09:30 「朝」". A later day this month gives "15日(金) 09:30 「朝」". Another
+        /// month gives "4月3日(木) 09:30 「朝」".
+        /// </summary>
+        internal string TskTitle(DateTime n)
+        {
+            string t = (Nday.Date == n.Date) ? Nday.ToString("今日(ddd) HH:mm ")
+                                             : (n.Month.Equals(Nday.Month) ? "" : Nday.ToString("M月")) + Nday.ToString("d日(ddd) HH:mm ");
+            return t + "「" + title + "」";
+        }
+
         internal string EndStr()
         {
             switch (ArType)

@@ -49,11 +49,7 @@ namespace c7
 				cs.AddJumpListItems(Lnk(t.title + " ( " + t.spnTostr + " )", "stopT", t.title, t.actn.key));
 			DateTime n = DateTime.Now;
 			foreach (Alrm a in CDAs.ActvJmp())
-			{
-				string d = (a.Nday.Date == n.Date) ? a.Nday.ToString("今日(ddd) HH:mm ")
-													: (n.Month.Equals(a.Nday.Month) ? "" : a.Nday.ToString("M月")) + a.Nday.ToString("d日(ddd) HH:mm ");
-				cs.AddJumpListItems(Lnk(d + "「" + a.title + "」", "stopA", a.title, a.actn.key));
-			}
+				cs.AddJumpListItems(Lnk(a.TskTitle(n), "stopA", a.title, a.actn.key));
 
 			JumpListCustomCategory cr = new JumpListCustomCategory("ランチャー");
 			foreach (Thmb t in C.Tmbs)

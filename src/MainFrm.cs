@@ -2012,12 +2012,8 @@ namespace c7
             {
                 if (mu_tskhndlr == null)
                     mu_tskhndlr = new EventHandler(mu_tsk_Click);
-                // For example, today gives "今日(月) 09:30 ". A later day this month gives "15日(金)
-                // 09:30 ". Another month gives "4月3日(木) 09:30 ".
-                string t =  (a.Nday.Date == n.Date) ? a.Nday.ToString("今日(ddd) HH:mm ")
-                                                              : (n.Month.Equals( a.Nday.Month )? "" : a.Nday.ToString( "M月" ) ) + a.Nday.ToString("d日(ddd) HH:mm ");
                 mu_tsk.DropDownItems.Add( new ToolStripMenuItem(
-                                            t + "「" + a.title + "」",
+                                            a.TskTitle( n ),
                                             RscCtrlr.GetABmp( a.actn.key ),
                                             mu_tskhndlr ) 
                                             { Tag = a });

@@ -215,7 +215,27 @@ namespace c7
 		internal event EventHandler CChanged;
 		//
 		// クリエーターメソッド T = デザイン上の表示開始座標x,y
-		internal IcLbl(ref Theme t, bool AD, int x, int y,float dpi) {
+		internal IcLbl(ref Theme t, bool AD, int x, int y,float dpi) : this(x, y, dpi) {
+			this.ForeColor	= t.ForeColor;		// FK状態スライド切替時の表示色
+			// fps identifies the theme and is what SetIcon and GetIcon compare.
+			fps			= AD ? t.Algfl : t.Digfl;	// ファイルが指定されていない場合は組込みデフォルトアイコン
+			bmp			= AD ? t.Alg : t.Dig;
+			this.Click += new EventHandler(IcLbl_Click);
+			this.DoubleClick += new EventHandler(IcLbl_DoubleClick);
+		}
+		// LLimt_ico用 b = 表示アイコン、idx = リスト内の位置
+		// selectableでなければ選択しない（プレビュー用）
+		internal IcLbl(Bitmap b, int idx, bool selectable, int x, int y, float dpi) : this(x, y, dpi) {
+			bmp			= b;
+			Idx			= idx;
+			if(selectable){
+				this.Cursor	= Cursors.Hand;
+				this.Click += new EventHandler(IcLbl_Click);
+				this.DoubleClick += new EventHandler(IcLbl_DoubleClick);
+			}
+		}
+		// 両方の共通部分 x,y = デザイン上の表示開始座標
+		private IcLbl(int x, int y, float dpi) {
 			// DPI対応
 			x	= (int)((float)x * dpi);
 			y	= (int)((float)y * dpi);
@@ -223,42 +243,14 @@ namespace c7
 			this.Size	= new System.Drawing.Size((int)(40.0f*dpi), (int)(40.0f*dpi));
 			this.Location	= new Point(x,y);
 			this.BackColor	= Color.Transparent;
-			//
-			this.ForeColor	= t.ForeColor;		// FK状態スライド切替時の表示色
-			// fps identifies the theme and is what SetIcon and GetIcon compare.
-			fps			= AD ? t.Algfl : t.Digfl;	// ファイルが指定されていない場合は組込みデフォルトアイコン
-			bmp			= AD ? t.Alg : t.Dig;
 			// 40x40アイコンを前提に32x32をフリースペース標準で表示
 			// 指定されたファイルが16x16や24x24の場合は「引き伸して表示」される
 			// DPI対応
 			irc			= new Rectangle((int)(4.0f*dpi), (int)(4.0f*dpi), (int)(32.0f*dpi), (int)(32.0f*dpi));
 			//
 			this.Paint += new PaintEventHandler(IcLbl_Paint);
-			this.Click += new EventHandler(IcLbl_Click);
-			this.DoubleClick += new EventHandler(IcLbl_DoubleClick);
 			this.MouseEnter += new EventHandler(IcLbl_MouseEnter);
 			this.MouseLeave += new EventHandler(IcLbl_MouseLeave);
-		}
-		// LLimt_ico用 b = 表示アイコン、idx = リスト内の位置
-		// selectableでなければ選択しない（プレビュー用）
-		internal IcLbl(Bitmap b, int idx, bool selectable, int x, int y, float dpi) {
-			x	= (int)((float)x * dpi);
-			y	= (int)((float)y * dpi);
-			this.Size	= new System.Drawing.Size((int)(40.0f*dpi), (int)(40.0f*dpi));
-			this.Location	= new Point(x,y);
-			this.BackColor	= Color.Transparent;
-			bmp			= b;
-			Idx			= idx;
-			irc			= new Rectangle((int)(4.0f*dpi), (int)(4.0f*dpi), (int)(32.0f*dpi), (int)(32.0f*dpi));
-			//
-			this.Paint += new PaintEventHandler(IcLbl_Paint);
-			this.MouseEnter += new EventHandler(IcLbl_MouseEnter);
-			this.MouseLeave += new EventHandler(IcLbl_MouseLeave);
-			if(selectable){
-				this.Cursor	= Cursors.Hand;
-				this.Click += new EventHandler(IcLbl_Click);
-				this.DoubleClick += new EventHandler(IcLbl_DoubleClick);
-			}
 		}
 		// ラベルクリック
 		private void IcLbl_Click(object sender, EventArgs e){

@@ -177,26 +177,23 @@ namespace c7.Tests
         public void A_finished_command_runs_again_from_the_clock_menu()
         {
             string f = Path.Combine(Path.GetTempPath(), "c7re" + Guid.NewGuid().ToString("N"));
-            string old = Environment.GetEnvironmentVariable("ComSpec");
-            Environment.SetEnvironmentVariable("ComSpec", NativeTests.Stub());
             Func<int, bool> lines = n =>
             {
                 for (int i = 0; i < 100 && !(File.Exists(f) && File.ReadAllLines(f).Length == n); i++) System.Threading.Thread.Sleep(50);
                 return File.ReadAllLines(f).Length == n;
             };
-            try
+            NativeTests.WithEnv("ComSpec", NativeTests.Stub(), () =>
             {
                 using (MainFrm m = NewFrm(true))
                 {
                     var a = new EAction { Actn = AAction.cmd, APas = "echo one >> " + f };
                     Fld<cnf>(m, "C").Timrs[0].actn = a;
-                    typeof(MainFrm).GetMethod("TAction", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m, new object[] { "t1", a, "1時間経過", 0, false });
+                    TimerAlarmTests.Call(m, "TAction", "t1", a, "1時間経過", 0, false);
                     Assert.True(lines(1));
-                    typeof(MainFrm).GetMethod("REActnMENU_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m, new object[] { null, EventArgs.Empty });
+                    TimerAlarmTests.Call(m, "REActnMENU_Click", null, EventArgs.Empty);
                     Assert.True(lines(2));
                 }
-            }
-            finally { Environment.SetEnvironmentVariable("ComSpec", old); }
+            });
         }
 
         [Fact]
@@ -208,7 +205,7 @@ namespace c7.Tests
                 Timr t = Fld<cnf>(m, "C").GetTimr("t1");
                 DateTime st = DateTime.Now.AddMinutes(-30);
                 t.StartDT = st;
-                typeof(MainFrm).GetMethod("CDTSync", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m, null);
+                TimerAlarmTests.Call(m, "CDTSync");
                 Assert.Equal(st, t.StartDT);
                 Assert.InRange(CDTs.List.Single().cd.TotalMinutes, 29, 30.1);
                 m.ArgJob(new[] { "stopT", "t1" });

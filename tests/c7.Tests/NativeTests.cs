@@ -83,6 +83,15 @@ namespace c7.Tests
         internal static string Stub([CallerFilePath] string src = "")
         { return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(src), "..", "..", "stubs", "cmd")); }
 
+        /// <summary>Runs a with the environment variable name set to value, then puts the old value back.</summary>
+        internal static void WithEnv(string name, string value, Action a)
+        {
+            string old = Environment.GetEnvironmentVariable(name);
+            Environment.SetEnvironmentVariable(name, value);
+            try { a(); }
+            finally { Environment.SetEnvironmentVariable(name, old); }
+        }
+
         static bool Wait(Func<bool> ok)
         {
             for (int i = 0; i < 100 && !ok(); i++)
@@ -129,16 +138,13 @@ namespace c7.Tests
             Directory.CreateDirectory(bin);
             File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + got + "\n");
             Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
-            string old = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + old);
-            try
+            WithEnv("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"), () =>
             {
                 typeof(MainFrm).GetMethod("REAction", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(EAction) }, null)
                     .Invoke(Frm(), new object[] { new EAction { Actn = AAction.http, APas = "http://example.invalid/c7" } });
                 Assert.True(Wait(() => File.Exists(got) && File.ReadAllText(got).Length > 0));
                 Assert.Equal("http://example.invalid/c7", File.ReadAllText(got).Trim());
-            }
-            finally { Environment.SetEnvironmentVariable("PATH", old); }
+            });
         }
 
         // ---- commands through ComSpec ----
@@ -146,23 +152,18 @@ namespace c7.Tests
         [Fact]
         public void Cmd_runs_the_command_through_ComSpec()
         {
-            string old = Environment.GetEnvironmentVariable("ComSpec");
-            Environment.SetEnvironmentVariable("ComSpec", Stub());
-            try
+            WithEnv("ComSpec", Stub(), () =>
             {
                 string f = Path.Combine(dir, "done");
                 Assert.True((bool)Call(Frm(), "CMD", new EAction { Actn = AAction.cmd, APas = "touch " + f }));
                 Assert.True(Wait(() => File.Exists(f)));
-            }
-            finally { Environment.SetEnvironmentVariable("ComSpec", old); }
+            });
         }
 
         [Fact]
         public void Cmd_that_fails_shows_its_stderr()
         {
-            string old = Environment.GetEnvironmentVariable("ComSpec");
-            Environment.SetEnvironmentVariable("ComSpec", Stub());
-            try
+            WithEnv("ComSpec", Stub(), () =>
             {
                 MainFrm m = Frm();
                 string f = Path.Combine(dir, "none");
@@ -173,23 +174,19 @@ namespace c7.Tests
                 Assert.True(Wait(() => (d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Text.StartsWith("c7:コマンド実行"))) != null));
                 d.Invoke(new Action(d.Close));
                 Assert.Contains(f, (string)typeof(MainFrm).GetField("cErr", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(m));
-            }
-            finally { Environment.SetEnvironmentVariable("ComSpec", old); }
+            });
         }
 
         [Fact]
         public void Cmd_that_cannot_start_shows_the_error_and_returns_false()
         {
-            string old = Environment.GetEnvironmentVariable("ComSpec");
-            Environment.SetEnvironmentVariable("ComSpec", Path.Combine(dir, "nocmd"));
-            try
+            WithEnv("ComSpec", Path.Combine(dir, "nocmd"), () =>
             {
                 bool r = true;
                 var d = Dialogs(() => r = (bool)Call(Frm(), "CMD", new EAction { Actn = AAction.cmd, APas = "true" }));
                 Assert.False(r);
                 Assert.Contains(d, t => t.StartsWith("コマンド失敗"));
-            }
-            finally { Environment.SetEnvironmentVariable("ComSpec", old); }
+            });
         }
 
         // ---- sound (MCI alias "c7_<title>") ----

@@ -38,7 +38,7 @@ namespace c7.Tests
         }
 
         static DateTime D(string s) { return DateTime.ParseExact(s, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture); }
-        static object Call(object o, string m, params object[] a)
+        internal static object Call(object o, string m, params object[] a)
         {
             return o.GetType().GetMethods(NP).First(x => x.Name == m && x.GetParameters().Length == a.Length).Invoke(o, a);
         }
