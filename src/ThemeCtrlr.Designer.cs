@@ -380,7 +380,10 @@ namespace c7
                     sl.Serialize(wfs, lt);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                msgbx.ueshow("テーマのエクスポートに失敗しました。\r\n原因を確認の上リトライしてください。", "テーマエクスポートの失敗", ex);
+            }
         }
 
         /// <summary>

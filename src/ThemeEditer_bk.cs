@@ -519,9 +519,6 @@ namespace c7
             {
                 me.Cvp.Paint(g, Ti, fb);
             }
-
-            // This Graphics comes from PaintEventArgs and is disposed here as well.
-            g.Dispose();
         }
         #endregion
 

@@ -226,8 +226,8 @@ namespace c7 {
 
     internal VPart Copy() {
       VPart v = (VPart)this.MemberwiseClone();
-      // The copy shares the same Font object, but gets its own StringFormat. _sf must not be null
-      // here.
+      // The copy gets its own Font and StringFormat. _sf must not be null here.
+      v._fnt = (Font)this._fnt.Clone();
       v._sf = (StringFormat)this._sf.Clone();
       return v;
     }

@@ -55,8 +55,8 @@ namespace c7 {
 			}
 		}
 		internal string	sColor {
-			// Casts without a null check, so it needs a selection.
-			get{ return	((Color)SelectedItem).Name; }
+			// No selection gives the first item's name, as Color does.
+			get{ return	Color.Name; }
 		}
 		////////////////////////////////////////////////////////////
 		// コンストラクター

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Drawing.Drawing2D;
@@ -167,12 +168,12 @@ namespace c7.MainEditer {
 			}
 		}
 		/// <summary>
-		/// Adds a new combo entry for each call, so showing an already visible item adds a
-		/// duplicate entry.
+		/// Adds a combo entry for each control that has none yet, so showing an already visible
+		/// item adds no duplicate entry.
 		/// </summary>
 		private void pShow(params VPCntrl[] vp) {
 			for (int i = 0; i < vp.Length; i++) { vp[i].Show(); VPCntrl p = vp[i];
-				pr.cb.Items.Add(new EVPC(ref p));
+				if (!pr.cb.Items.OfType<EVPC>().Any(o => o.Mach(p))) pr.cb.Items.Add(new EVPC(ref p));
 			}
 			pr.cb.SelectedIndex = 0;
 		}

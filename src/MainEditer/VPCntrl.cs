@@ -396,8 +396,6 @@ namespace c7.MainEditer
 					e.Graphics.DrawRectangle(p, rct);
 				}
 			}
-
-			e.Graphics.Dispose();
 		}
 
 		/// <summary>

@@ -148,6 +148,36 @@ namespace c7.Tests
         }
 
         [Fact]
+        public void Editor_ShowingShownParts_AddsNoSecondEntry_AndPaintLeavesTheGraphics()
+        {
+            WithEditor((c, ed, f1, p1) =>
+            {
+                string[] n0 = p1.cb.Items.Cast<object>().Select(o => o.ToString()).ToArray();
+                f1.InfoView(false, false);
+                f1.LiView(true); f1.LiView(true); f1.LiView(false);
+                Assert.Equal(n0, p1.cb.Items.Cast<object>().Select(o => o.ToString()).ToArray());
+                // A part's paint handler must not dispose the Graphics it is lent.
+                using (var b = new Bitmap(50, 50))
+                using (Graphics g = Graphics.FromImage(b))
+                {
+                    typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Part(f1, "時刻"), new object[] { new PaintEventArgs(g, new Rectangle(0, 0, 50, 50)) });
+                    g.Clear(Color.Black);
+                }
+            });
+        }
+
+        [Fact]
+        public void VPart_Copy_KeepsItsFontWhenTheOriginalIsDisposed()
+        {
+            var v = new VPart("Meiryo UI", 11f, FontStyle.Bold, new Rectangle(0, 0, 40, 20), ContentAlignment.TopLeft, "");
+            VPart c = v.Copy();
+            v.Dispose();
+            using (var b = new Bitmap(40, 20))
+            using (Graphics g = Graphics.FromImage(b))
+                c.Paint(g, "12", Brushes.Black);
+        }
+
+        [Fact]
         public void VPart_TextPlacement_FollowsTxtCA()
         {
             foreach (ContentAlignment ca in Enum.GetValues(typeof(ContentAlignment)))

@@ -193,6 +193,45 @@ namespace c7.Tests
             }
         }
 
+        [Fact]
+        public void Editor_preview_paint_leaves_the_Graphics_and_the_colour_name_needs_no_selection()
+        {
+            UseThemes(null, "A", "A");
+            using (var cmb = new ThemeComb())
+            using (var ed = new ThemeEditer())
+            using (var dg = new CheckBox())
+            using (var b = new Bitmap(50, 50))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                CheckBox d = dg;
+                cmb.cLoad();
+                ed.SetTp(cmb, ref d, new cnf());
+                typeof(ThemeEditer).GetMethod("BGi_Paint", IP).Invoke(ed, new object[] { null, new PaintEventArgs(g, new Rectangle(0, 0, 50, 50)) });
+                g.Clear(Color.Black);
+            }
+            using (var cc = new colorCombo())
+            {
+                cc.ItemMK();
+                Assert.Equal(((Color)cc.Items[0]).Name, cc.sColor);
+            }
+        }
+
+        [Fact]
+        public void A_failed_export_is_reported()
+        {
+            UseThemes(null, "A", "A");
+            var seen = new List<string>();
+            using (var tc = new ThemeCtrlr())
+            using (var rec = new Timer { Interval = 10 })
+            {
+                rec.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (f.Modal) seen.Add(f.GetType().Name); };
+                rec.Start();
+                using (new DialogCloser())
+                    typeof(ThemeCtrlr).GetMethod("Exp", IP).Invoke(tc, new object[] { Path.Combine(dir, "none", "c7Themes.xml") });
+            }
+            Assert.Contains("msgbx", seen);
+        }
+
         // ---- Theme_tsk ----
 
         [Fact]
