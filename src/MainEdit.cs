@@ -54,7 +54,7 @@ namespace c7 {
 
       Cvp = new VPart("Meiryo UI", 11f, FontStyle.Bold, DpiRct(87, 0, 110, 17, di), ContentAlignment.TopRight, "00:00:00");
 
-      Icn = new VPart(new Rectangle(4, 3, 16, 16));
+      Icn = new VPart(DpiRct(4, 3, 16, 16, di));
       Ivp = new VPart("Meiryo UI", 18f, FontStyle.Bold, DpiRct(0, 0, 200, 100, di), ContentAlignment.MiddleCenter, "アクション時の\nメッセージ");
       LIcn = new VPart(DpiRct(4, 3, 32, 32, di));
       LIvp = new VPart(fnt, 13f, FontStyle.Bold, DpiRct(40, 14, 160, 20, di), ContentAlignment.MiddleLeft, "限界お知らせです");
@@ -274,7 +274,8 @@ namespace c7 {
       return b1;
     }
     internal Bitmap MkBgi() {
-      return MkBgi(Properties.Resources.bgi_b);
+      using (Bitmap b = Properties.Resources.bgi_b)
+        return MkBgi(b);
     }
     /// <summary>
     /// Draws the background for the current mode into a new bitmap the size of the window. The

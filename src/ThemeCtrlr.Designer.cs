@@ -352,7 +352,7 @@ namespace c7
             using (SaveFileDialog sfd = new SaveFileDialog())
             {
                 sfd.Title = "「テーマ」リストの保存先を指定してください。";
-                sfd.FileName = DateTime.Now.ToString("yyyyMMdd_HHss") + "_c7Themes.xml";
+                sfd.FileName = DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_c7Themes.xml";
                 sfd.Filter = "c7Themes.xmlファイル|*c7Themes.xml";
                 if (sfd.ShowDialog() == DialogResult.Cancel)
                     return;
@@ -415,7 +415,7 @@ namespace c7
             XmlSerializer sl = new XmlSerializer(typeof(List<Theme>));
             try 
             {
-                using (FileStream rfs = new FileStream(ps, FileMode.Open))
+                using (FileStream rfs = new FileStream(ps, FileMode.Open, FileAccess.Read))
                 {
                     imp = (List<Theme>)sl.Deserialize(rfs);
                 }
@@ -519,7 +519,7 @@ namespace c7
         {
             get
             {
-                try { return Color.FromName(Fcolor); }
+                try { Color c = Color.FromName(Fcolor); return c.IsKnownColor ? c : Color.LemonChiffon; }
                 catch { return Color.LemonChiffon; }
             }
         }
@@ -531,7 +531,7 @@ namespace c7
         {
             get
             {
-                try { return Color.FromName(TFcolor); }
+                try { Color c = Color.FromName(TFcolor); return c.IsKnownColor ? c : Color.White; }
                 catch { return Color.White; }
             }
         }
@@ -543,7 +543,7 @@ namespace c7
         {
             get
             {
-                try { return Color.FromName(TBcolor); }
+                try { Color c = Color.FromName(TBcolor); return c.IsKnownColor ? c : Color.Transparent; }
                 catch { return Color.Transparent; }
             }
         }
@@ -595,7 +595,8 @@ namespace c7
         private static Bitmap cnv(Bitmap b)
         {
             int v = (int)(MainFrm.dpi * 32);
-            return new Bitmap(b, v, v);
+            using (b)
+                return new Bitmap(b, v, v);
         }
 
         internal Theme(string t, string bgi, string alg, string dig, string fc, string bc, string tfc = null)

@@ -476,6 +476,7 @@ namespace c7
             RectangleF srcR = new RectangleF(0, y, w, p);
             g.DrawImage(b, dpiRect(0, 0, 200, 100), srcR, GraphicsUnit.Pixel);
             g.Dispose();
+            b.Dispose();
         }
         private RectangleF dpiRect(float x, float y, float w, float h)
         {
@@ -484,12 +485,14 @@ namespace c7
 
         private void ClockSet()
         {
+            if (fb != null) fb.Dispose();
             fb = new SolidBrush(CCmb.Color);
             me.DefSet(dpi);
         }
 
         private void BClockSet()
         {
+            if (fb != null) fb.Dispose();
             fb = new SolidBrush(CCmb.Color);
             me.DefSet2(dpi);
         }

@@ -17,18 +17,18 @@ namespace c7 {
     public string FontNm {
       get { return _fnt.Name; }
       // Each font setter builds a new Font from the other two current values, so _fnt must already
-      // exist. The font it replaces is not disposed here.
-      set { _fnt = new Font(value, FontPt, FontSt); }
+      // exist. The font it replaces is disposed here.
+      set { Font o = _fnt; _fnt = new Font(value, FontPt, FontSt); o.Dispose(); }
     }
     [XmlElement("フォントサイズ")]
     public Single FontPt {
       get { return _fnt.Size; }
-      set { _fnt = new Font(FontNm, value, FontSt); }
+      set { Font o = _fnt; _fnt = new Font(FontNm, value, FontSt); o.Dispose(); }
     }
     [XmlElement("フォント装飾")]
     public FontStyle FontSt {
       get { return _fnt.Style; }
-      set { _fnt = new Font(FontNm, FontPt, value); }
+      set { Font o = _fnt; _fnt = new Font(FontNm, FontPt, value); o.Dispose(); }
     }
     internal Font Font {
       get { return _fnt; }
