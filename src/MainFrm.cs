@@ -263,6 +263,9 @@ namespace c7
         private void BootTsk(object s, ElapsedEventArgs e)
         {
             BootTsk( e.SignalTime );
+            // A move to the registered place has closed and disposed the form, its timers with it.
+            if( IsDisposed )
+                return;
             // The handler is detached and the timer disposed after the first run, so the boot work
             // never repeats.
             sc.Elapsed -= bthndlr;
@@ -360,13 +363,14 @@ namespace c7
                         case DialogResult.Yes:
                             string np = V + "_old";
                             // Picks a backup name that is not taken yet: V_old, then V_old(1),
-                            // V_old(2), and so on. The file at the registered path is then renamed
-                            // to it.
+                            // V_old(2), and so on. The file at the registered path, if there is
+                            // one, is then renamed to it.
                             for( int n = 1; File.Exists ( np ); ++n )
                             {
                                 np = V + "_old(" + n.ToString() + ")";
                             }
-                            File.Move( V, np );
+                            if( E )
+                                File.Move( V, np );
                             File.Move( Application.ExecutablePath, V );
                             msgbx.ishow( "ファイル：" + Application.ExecutablePath + " を " + V 
                                             + " へ移動しました。"
