@@ -157,12 +157,11 @@ namespace c7 {
             var cbx = (cCbx)s;
             Cbx_ActvDwn(cbx);
 
-            // setmode stays on for the rest of this method. Because of the early return below, it
-            // is left on when the already-selected slot is clicked again.
-            this.setmode = true;
-
             //hack 没 初期状態または接していた場合は何もしない
             if (this.Tcmb.Tag != null && this.Tcmb.Tag.Equals(cbx)) { return; }
+
+            // setmode stays on for the rest of this method, while the slot's settings are shown.
+            this.setmode = true;
 
             //以前の子要素を保存
             Zokko();

@@ -142,6 +142,27 @@ namespace c7.Tests
         }
 
         [Fact]
+        public void SettingsLauncherSlotClickedTwiceStillTakesItsEdit()
+        {
+            using (MainFrm m = NewFrm())
+            {
+                cnf c = Fld<cnf>(m, "C");
+                LifeLimit lf = Fld<LifeLimit>(m, "Lf");
+                using (var f = new CnfFrm(ref c, ref lf))
+                {
+                    f.Show();
+                    var tb = Fld<TmbsCtrlr>(f, "Tmbs");
+                    var t4 = Fld<cCbx>(tb, "t4Cbx");
+                    TimerAlarmTests.Call(tb, "Cbx_ActvChanged", t4, EventArgs.Empty);
+                    TimerAlarmTests.Call(tb, "Cbx_ActvChanged", t4, EventArgs.Empty);   // the selected slot again
+                    Fld<ComboBox>(tb, "Tcmb").SelectedIndex = 2;                       // タイマー
+                    Fld<Button>(f, "OKBtn").PerformClick();
+                    Assert.Equal("タイマー", Saved().Tmbs[3].title);
+                }
+            }
+        }
+
+        [Fact]
         public void MenuTogglesSaveTheirFlagsAndTexts()
         {
             using (MainFrm m = NewFrm())
