@@ -137,6 +137,7 @@ namespace c7
             this.dloopCbx.Appearance = System.Windows.Forms.Appearance.Button;
             this.dloopCbx.BackgroundImage = global::c7.Properties.Resources.loop;
             this.dloopCbx.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.dloopCbx.Checked = true;
             this.dloopCbx.FlatAppearance.BorderSize = 0;
             this.dloopCbx.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.dloopCbx.Location = new System.Drawing.Point(245, 28);

@@ -142,6 +142,19 @@ namespace c7.Tests
         }
 
         [Fact]
+        public void SettingsShowTheStoredSinglePlayback()
+        {
+            using (MainFrm m = NewFrm())
+            {
+                cnf c = Fld<cnf>(m, "C");
+                LifeLimit lf = Fld<LifeLimit>(m, "Lf");
+                c.dloop = false;
+                using (var f = new CnfFrm(ref c, ref lf))
+                    Assert.StartsWith("1回のみ再生します。", Fld<ToolTip>(f, "tips").GetToolTip(Fld<CheckBox>(f, "dloopCbx")));
+            }
+        }
+
+        [Fact]
         public void SettingsLauncherSlotClickedTwiceStillTakesItsEdit()
         {
             using (MainFrm m = NewFrm())
