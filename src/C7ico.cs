@@ -45,9 +45,10 @@ namespace c7 {
         }
         /// <summary>
         /// GetHicon makes a fresh native icon handle each call; Icon.FromHandle does not take
-        /// ownership of it.
+        /// ownership of it, so the caller destroys it once the icon is replaced (MainFrm.IconSet).
+        /// The bitmaps drawn for it are disposed here.
         /// </summary>
-        Icon TickIcn(DateTime n) { return Icon.FromHandle(TickBmp(bmp, fc, n).GetHicon()); }
+        Icon TickIcn(DateTime n) { using (dblr b = TickBmp(bmp, fc, n)) return Icon.FromHandle(b.GetHicon()); }
         internal static dblr TickBmp(dblr b, Color c, DateTime n) {//19-8-20	fine
             float _dpi = MainFrm.dpi;
 
@@ -78,7 +79,7 @@ namespace c7 {
             }
         }
 
-        Icon DigIcn(DateTime n) { return Icon.FromHandle(DigBmp((dblr)bmp.Clone(), fc, n).GetHicon()); }
+        Icon DigIcn(DateTime n) { using (dblr c = (dblr)bmp.Clone()) using (dblr b = DigBmp(c, fc, n)) return Icon.FromHandle(b.GetHicon()); }
         internal static dblr DigBmp(dblr b, Color c, DateTime n) {//20-11-06	fine
             float _dpi = MainFrm.dpi;
             using (dblr bb = new dblr(b)) {
@@ -101,7 +102,7 @@ namespace c7 {
             }
         }
 
-        Icon TskAnaIcn(DateTime n) { return Icon.FromHandle(TskAnaBmp(Tbc, Tfc, n,m,w ,pt4).GetHicon()); }
+        Icon TskAnaIcn(DateTime n) { using (dblr b = TskAnaBmp(Tbc, Tfc, n,m,w ,pt4)) return Icon.FromHandle(b.GetHicon()); }
         internal static dblr TskAnaBmp(Color bc, Color fc, DateTime n,bool maru,bool waku, bool p4) {
             float _dpi = MainFrm.dpi;
 
@@ -144,7 +145,7 @@ namespace c7 {
             }
         }
 
-        Icon TskDigIcn(DateTime n) { return Icon.FromHandle(TskDigBmp(Tbc, Tfc, n, w ).GetHicon()); }
+        Icon TskDigIcn(DateTime n) { using (dblr b = TskDigBmp(Tbc, Tfc, n, w )) return Icon.FromHandle(b.GetHicon()); }
         internal static dblr TskDigBmp(Color bc, Color fc, DateTime n, bool waku) {
             float _dpi = MainFrm.dpi;
             int sz = (int)(32f * _dpi);

@@ -1821,19 +1821,23 @@ namespace c7
 
         /// <summary>
         /// The tray has no overlay, so the tray icon and tip are replaced and ovrlay is set. This
-        /// keeps the minute update from overwriting them.
+        /// keeps the minute update from overwriting them. i is a fresh handle: the tray keeps it
+        /// until the next overlay or ClearOverlay destroys it, the taskbar copies it at once.
         /// </summary>
         private void SetOverlay(IntPtr i , string t)
         {
             if(C.Ntfy)
             {
+                Icon old = ovrlay ? ntfy.Icon : null;
                 ovrlay = true;
                 ntfy.Icon = Icon.FromHandle(i);
                 ntfy.Text = t;
+                RscCtrlr.DestIcon(old);
             }
             else
             {
                 Tb.SetOvrlay(i,t);
+                RscCtrlr.DestIcon(Icon.FromHandle(i));
             }
         }
         
@@ -1841,9 +1845,11 @@ namespace c7
         {
             if(C.Ntfy)
             {
+                Icon old = ovrlay ? ntfy.Icon : null;
                 ovrlay = false;
                 ntfy.Icon = Icon;
                 ntfy.Text = Text;
+                RscCtrlr.DestIcon(old);
             }
             else
                 Tb.SetOvrlay(new IntPtr(),"");
@@ -2323,6 +2329,8 @@ namespace c7
             FormBorderStyle = me.Border ? FormBorderStyle.FixedSingle : FormBorderStyle.None;
             SetClientSizeCore( me.Main.Rct.Width , me.Main.Rct.Height );
 
+            if(fb != null)
+                fb.Dispose();
             fb = new SolidBrush( ForeColor );
             
         }
