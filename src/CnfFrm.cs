@@ -17,6 +17,7 @@ namespace c7
             {
                 components.Dispose();
             }
+            if (disposing) { RscCtrlr.DestIcon(Icon); }
             base.Dispose(disposing);
         }
 
@@ -715,7 +716,8 @@ namespace c7
         }
         #endregion
         /// <summary>
-        /// The finalizer releases the icon created from an HICON in the constructor.
+        /// Dispose releases the icon created from an HICON in the constructor; for a dialog never
+        /// disposed, the finalizer does.
         /// </summary>
         ~CnfFrm() { RscCtrlr.DestIcon(Icon); }
 
@@ -863,22 +865,24 @@ namespace c7
 
         private static void AStrtSet(bool st)
         {
-            RegistryKey rs = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-            if (st)
+            using (RegistryKey rs = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run", true))
             {
-                // The Run value is written only when it is missing or points at a different
-                // executable path, so an unchanged entry is not rewritten.
-                if (rs.GetValue(Application.ProductName) == null ||
-                    (string)rs.GetValue(Application.ProductName) != Application.ExecutablePath)
+                if (st)
                 {
-                    rs.SetValue(Application.ProductName, Application.ExecutablePath);
+                    // The Run value is written only when it is missing or points at a different
+                    // executable path, so an unchanged entry is not rewritten.
+                    if (rs.GetValue(Application.ProductName) == null ||
+                        (string)rs.GetValue(Application.ProductName) != Application.ExecutablePath)
+                    {
+                        rs.SetValue(Application.ProductName, Application.ExecutablePath);
+                    }
                 }
-            }
-            else
-            {
-                // The false argument makes deletion a no-op when the value is absent, instead of
-                // throwing.
-                rs.DeleteValue(Application.ProductName, false);
+                else
+                {
+                    // The false argument makes deletion a no-op when the value is absent, instead of
+                    // throwing.
+                    rs.DeleteValue(Application.ProductName, false);
+                }
             }
         }
 
@@ -920,6 +924,7 @@ namespace c7
         {
             // Switching tabs stops the preview, since its button may no longer be visible.
             PvStop();
+            dPVCbx.Checked = false;
         }
         #endregion
 

@@ -508,7 +508,7 @@ namespace c7
         }
 
         internal static Bitmap MkPico(bool alm, string ky)
-        { return MkPico(MkIcon(alm, ky)); }
+        { using (Bitmap b = MkIcon(alm, ky)) return MkPico(b); }
 
         internal static Bitmap GetIcn(string ps)
         { return GetIcon(ps); }

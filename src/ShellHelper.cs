@@ -32,9 +32,10 @@ namespace c7 {
       return System.IO.Path.GetFullPath(path);
     }
     internal static IntPtr PidlFromShellItem(IShellItem nativeShellItem) {
-      // Takes a reference on the IUnknown that is not released here.
+      // Takes a reference on the IUnknown, released once the ID list is made.
       IntPtr unknownPtr = Marshal.GetIUnknownForObject(nativeShellItem);
-      return PidlFromUnknown(unknownPtr);
+      try { return PidlFromUnknown(unknownPtr); }
+      finally { Marshal.Release(unknownPtr); }
     }
     internal static IntPtr PidlFromUnknown(IntPtr unknown) {
       IntPtr itemIdList;

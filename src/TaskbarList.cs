@@ -11,7 +11,7 @@ namespace c7
 		/// <summary>
 		/// The TaskbarList instance.
 		/// </summary>
-		private static ITaskbarList4 _taskbarList;
+		private static volatile ITaskbarList4 _taskbarList;
 
 		/// <summary>
 		/// Gets the initialized <see cref="ITaskbarList4"/> instance.
@@ -28,10 +28,11 @@ namespace c7
 					{
 						if (_taskbarList == null)
 						{
-							_taskbarList = (ITaskbarList4)new CTaskbarList();
+							var taskbarList = (ITaskbarList4)new CTaskbarList();
 							// HrInit is called right after creation, before the instance is
-							// returned here.
-							_taskbarList.HrInit();
+							// stored, so no other thread sees it uninitialized.
+							taskbarList.HrInit();
+							_taskbarList = taskbarList;
 						}
 					}
 				}

@@ -284,7 +284,7 @@ namespace c7
                 XmlSerializer sz = new XmlSerializer(typeof(cnf));
                 try
                 {
-                    using (FileStream fs = new FileStream(Fps, FileMode.Open))
+                    using (FileStream fs = new FileStream(Fps, FileMode.Open, FileAccess.Read))
                     {
                         try
                         {
