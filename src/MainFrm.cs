@@ -263,6 +263,9 @@ namespace c7
         private void BootTsk(object s, ElapsedEventArgs e)
         {
             BootTsk( e.SignalTime );
+            // A move to the registered place has closed and disposed the form, its timers with it.
+            if( IsDisposed )
+                return;
             // The handler is detached and the timer disposed after the first run, so the boot work
             // never repeats.
             sc.Elapsed -= bthndlr;
@@ -360,13 +363,14 @@ namespace c7
                         case DialogResult.Yes:
                             string np = V + "_old";
                             // Picks a backup name that is not taken yet: V_old, then V_old(1),
-                            // V_old(2), and so on. The file at the registered path is then renamed
-                            // to it.
+                            // V_old(2), and so on. The file at the registered path, if there is
+                            // one, is then renamed to it.
                             for( int n = 1; File.Exists ( np ); ++n )
                             {
                                 np = V + "_old(" + n.ToString() + ")";
                             }
-                            File.Move( V, np );
+                            if( E )
+                                File.Move( V, np );
                             File.Move( Application.ExecutablePath, V );
                             msgbx.ishow( "ファイル：" + Application.ExecutablePath + " を " + V 
                                             + " へ移動しました。"
@@ -1817,19 +1821,23 @@ namespace c7
 
         /// <summary>
         /// The tray has no overlay, so the tray icon and tip are replaced and ovrlay is set. This
-        /// keeps the minute update from overwriting them.
+        /// keeps the minute update from overwriting them. i is a fresh handle: the tray keeps it
+        /// until the next overlay or ClearOverlay destroys it, the taskbar copies it at once.
         /// </summary>
         private void SetOverlay(IntPtr i , string t)
         {
             if(C.Ntfy)
             {
+                Icon old = ovrlay ? ntfy.Icon : null;
                 ovrlay = true;
                 ntfy.Icon = Icon.FromHandle(i);
                 ntfy.Text = t;
+                RscCtrlr.DestIcon(old);
             }
             else
             {
                 Tb.SetOvrlay(i,t);
+                RscCtrlr.DestIcon(Icon.FromHandle(i));
             }
         }
         
@@ -1837,9 +1845,11 @@ namespace c7
         {
             if(C.Ntfy)
             {
+                Icon old = ovrlay ? ntfy.Icon : null;
                 ovrlay = false;
                 ntfy.Icon = Icon;
                 ntfy.Text = Text;
+                RscCtrlr.DestIcon(old);
             }
             else
                 Tb.SetOvrlay(new IntPtr(),"");
@@ -2319,6 +2329,8 @@ namespace c7
             FormBorderStyle = me.Border ? FormBorderStyle.FixedSingle : FormBorderStyle.None;
             SetClientSizeCore( me.Main.Rct.Width , me.Main.Rct.Height );
 
+            if(fb != null)
+                fb.Dispose();
             fb = new SolidBrush( ForeColor );
             
         }
