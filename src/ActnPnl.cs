@@ -458,6 +458,7 @@ namespace c7 {
          VTbr.Visible = lp;
          btn_pre.Visible = tbx;
          ActnTbx.Visible = tbx;
+         ActnTbx.ImeMode = ImeMode.On;
          ActnBtn.Visible = tbx;
          if (Lnch == false)
             vHidCbx.Visible = h;
@@ -844,7 +845,8 @@ namespace c7 {
       void Pstrt() { 
          // The path is quoted so spaces survive. The c7Pvw alias is shared with stop, close and
          // volume. Check forbids loop for wav and mid because they would get the same repeat flag.
-         TActionNativeMethods.mciSndCmd("open \"" + ActnTbx.Text + "\" alias c7Pvw");
+         if (TActionNativeMethods.mciSndCmd("open \"" + ActnTbx.Text + "\" alias c7Pvw") != 0)
+            return;
          TActionNativeMethods.mciSndCmd("setaudio c7Pvw volume to " + VTbr.Value.ToString());
          TActionNativeMethods.mciSndCmd("play c7Pvw" + (loopCbx.Checked ? " repeat" : ""));
          btn_pre.BackgroundImage = Properties.Resources.stp;

@@ -606,7 +606,7 @@ namespace c7
             using (var sfd = new SaveFileDialog())
             {
                 sfd.Title = "「アラーム」リストの保存先を指定してください。";
-                sfd.FileName = DateTime.Now.ToString("yyyyMMdd_HHss") + "_c7Alrms.xml";
+                sfd.FileName = DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_c7Alrms.xml";
                 sfd.Filter = "c7Alrms.xmlファイル|*c7Alrms.xml";
                 if (sfd.ShowDialog() == DialogResult.Cancel)
                     return;

@@ -242,9 +242,9 @@ namespace c7
         {
             if(!Actn.Check() )return false;
 
-            // An inactive alarm marked no-save is deleted after setup ends, so the user must
-            // confirm it.
-            if( !actv && onDelCbx.Checked && !msgbx.okshow(
+            // An inactive one-time alarm marked no-save is deleted after setup ends, so the user
+            // must confirm it.
+            if( !actv && ONRbtn.Checked && onDelCbx.Checked && !msgbx.okshow(
                 "[保存なし]で[無効](リストのチェックがOff)に設定されています。このアラームは設定終了後削除されます。よろしいですか？"
                 ,"削除の確認"))return false;
 
@@ -340,9 +340,9 @@ namespace c7
         private void onDelCbx_CheckedChanged(object sender, EventArgs e)
         {
             // No-save alarms cannot appear in the jump list, so the option is also cleared and
-            // locked.
-            LActvCbx.Enabled = !onDelCbx.Checked;
-            if (onDelCbx.Checked)
+            // locked; no-save holds for one-time alarms only.
+            LActvCbx.Enabled = !(ONRbtn.Checked && onDelCbx.Checked);
+            if (ONRbtn.Checked && onDelCbx.Checked)
                 LActvCbx.Checked = false;
             mdf = true;
         }
@@ -365,6 +365,7 @@ namespace c7
             // The no-save option applies only to one-time alarms, so it is shown only for that
             // schedule.
             onDelCbx.Visible = ONRbtn.Checked;
+            onDelCbx_CheckedChanged(sender, e);
         }
 
 

@@ -98,8 +98,8 @@ namespace c7
             }
             Alrm = cbx.SelectedItem as Alrm;
             AE.Mode_Edit(Alrm, -1);
-            AE.Enabled = false;
-            obtn.Enabled = true;
+            AE.Enabled = update;
+            obtn.Enabled = !update;
             // An active alarm can be viewed but not edited or saved until it is stopped.
             lbl.Text = Alrm.Actv ? "作動中" : "";
             dm_edit.Enabled = !Alrm.Actv;
@@ -371,8 +371,8 @@ namespace c7
 
         private void Alrm_F_FormClosing(object s, FormClosingEventArgs e)
         {
-            // Closes made in code, such as from OK or Cancel, skip both the position save and the
-            // confirmation.
+            // Close() from OK or Cancel reports UserClosing too; OK has saved by then, which clears
+            // AE.mdf, so it asks nothing.
             if (e.CloseReason == CloseReason.UserClosing)
             {
                 // The config is saved only when the window has moved.

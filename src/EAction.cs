@@ -70,9 +70,9 @@ namespace c7
 				if (!string.IsNullOrEmpty(APas)) return APas + "の表示";
 				else return "web表示";
                 case AAction.wol:
-                    // The first |-separated field is used as the display name; Split always
-                    // returns at least one element.
-                    var apq = APas.Split('|');
+                    // The first |-separated field is used as the display name; a path not yet
+                    // set gives no fields.
+                    var apq = APas?.Split('|') ?? new string[0];
                     return (apq.Length == 0 ? "リモート起動" : apq[0] + " 起動");
                 case AAction.shDwn: return "シャットダウン";
                 case AAction.lgoff: return "ログオフ";
@@ -110,6 +110,7 @@ namespace c7
         }
         private string getky()
         {
+            if (string.IsNullOrEmpty(APas)) return "tsk";
             // Launch targets starting with IP: share the shutdown key "sdn".
             if (APas.StartsWith("IP:")) return "sdn";
             if (APas.StartsWith("http")) return "http";

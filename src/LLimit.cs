@@ -136,9 +136,13 @@ namespace c7 {
 		/// Built-in images come first, so built-in icon IDs match their indexes and loaded icons
 		/// follow them.
 		/// </summary>
-		void SetIcons() { if (Imgs == null) Imgs = new List<Bitmap>(); else Imgs.Clear();
+		void SetIcons() { if (Imgs == null) Imgs = new List<Bitmap>(); else FreeImgs();
 			SetDefImgs(ref Imgs); Getbmps(ips, ref Imgs);
 		}
+		/// <summary>
+		/// The built-in images are shared and stay; the ones read from files are disposed.
+		/// </summary>
+		void FreeImgs() { foreach (Bitmap b in Imgs) if (!RscCtrlr.LLRscDic.Contains(b)) b.Dispose(); Imgs.Clear(); }
 		internal static void SetDefImgs(ref List<Bitmap> ims) { ims.AddRange(RscCtrlr.LLRscDic.ToArray()); }
 		/// <summary>
 		/// An .icl file is first asked for its icon count with index -1, then all icons are
@@ -176,8 +180,8 @@ namespace c7 {
 			}
 		}
 		/// <summary>
-		/// Matches by hour and minute only and returns the first entry due this minute. Passed
-		/// entries are dropped and the rest are still checked.
+		/// Matches to the minute and returns the first entry due this minute. Passed entries are
+		/// dropped and the rest are still checked.
 		/// </summary>
 		internal Linfo GetLLI(DateTime n) {
 			for (int i = 0; i < Lms.Count; i++) { switch (Lms[i].JOT(n)) {
@@ -198,7 +202,7 @@ namespace c7 {
 				new LLIcn(9, @"今日は限界です。終わりにしませんか？", 100),
 			};
 		}
-		void Dispose(bool disposing) { if (!disposed) { if (disposing) { if (Imgs != null) Imgs.Clear(); if (Lms != null) Lms.Clear(); if (Ls != null) Ls.Clear(); } } disposed = true; }
+		void Dispose(bool disposing) { if (!disposed) { if (disposing) { if (Imgs != null) FreeImgs(); if (Lms != null) Lms.Clear(); if (Ls != null) Ls.Clear(); } } disposed = true; }
 		public void Dispose() { Dispose(true); GC.SuppressFinalize(this); }
 	}
 	internal class LLNativeMethods {
@@ -214,9 +218,11 @@ namespace c7 {
 		internal bool vShw { get; private set; }
 		internal Linfo(DateTime j, string m, int si, bool shw) { jot = j; Msg = m; Sid = si; vShw = shw; }
 		/// <summary>
-		/// Compares clock time only, ignoring the date: -1 passed, 0 this minute, 1 still ahead.
+		/// Compares date, hour and minute: -1 passed, 0 this minute, 1 still ahead.
 		/// </summary>
 		internal int JOT(DateTime n) {
+			if (jot.Date < n.Date) return -1;
+			if (jot.Date > n.Date) return 1;
 			if (jot.Hour < n.Hour) return -1;
 			if (jot.Hour > n.Hour) return 1;
 			if (jot.Minute < n.Minute) return -1;

@@ -494,9 +494,9 @@ namespace c7 {
 		private void ExpMenu_Click(object sender, EventArgs e) {
 			using(SaveFileDialog sfd = new SaveFileDialog()) {
 				sfd.Title = "「限界お知らせ」リストの保存先を指定してください。";
-				// Default name uses hour and seconds, e.g. 14:05:09 on a given day gives
-				// "..._1409_LLinfos.xml".
-				sfd.FileName = DateTime.Now.ToString("yyyyMMdd_HHss") + "_LLinfos.xml";
+				// Default name uses hour, minutes and seconds, e.g. 14:05:09 on a given day gives
+				// "..._140509_LLinfos.xml".
+				sfd.FileName = DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_LLinfos.xml";
 				sfd.Filter = "LLinfos.xmlファイル|*LLinfos.xml";
 				if(sfd.ShowDialog() == DialogResult.Cancel) return;
 				Exp(sfd.FileName);
@@ -511,7 +511,8 @@ namespace c7 {
 				using(FileStream s = new FileStream(ps, FileMode.Create)) {
 					serializer.Serialize(s, ls);
 				}
-			} catch {
+			} catch(Exception e) {
+				msgbx.ueshow("限界お知らせのエクスポートに失敗しました。", "限界お知らせエクスポートの失敗", e);
 			}
 		}
 		private void ImpMenu_Click(object sender, EventArgs e) {

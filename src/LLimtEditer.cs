@@ -283,7 +283,7 @@ namespace c7 {
       SRbtn.Checked = true;
       MTbx.Text = "";
       IcnPbx.Tag = null;
-      IcnPbx.Image = null;
+      IcnRefresh();
       eli = null;
       vShwCbx.Checked = false;
       // Mdf is reset last because every assignment above raises a change handler that sets it to
@@ -301,7 +301,7 @@ namespace c7 {
           break;
         case LLht.spn:
           SRbtn.Checked = true;
-          sHTbx.Text = li.spn.Hours.ToString();
+          sHTbx.Text = ((int)li.spn.TotalHours).ToString();
           sMTbx.Text = li.spn.Minutes.ToString();
           break;
         case LLht.time:
@@ -338,7 +338,10 @@ namespace c7 {
     }
 
     internal void IcnRefresh() {
+      Image old = IcnPbx.Image;
       IcnPbx.Image = GetIcn();
+      // A bitmap not in the shared list was read from a file for this box alone.
+      if (old != null && !ics.Contains(old as Bitmap)) old.Dispose();
     }
 
     #endregion
@@ -543,8 +546,9 @@ namespace c7 {
         return null;
       } else {
         if (IcnPbx.Tag.GetType() == typeof(String)) {
-          // An image from Bitmap.FromFile keeps its file open until it is disposed.
-          return (Bitmap)Bitmap.FromFile((string)IcnPbx.Tag);
+          // An image from Bitmap.FromFile keeps its file open until it is disposed. A missing
+          // file shows no image and is reported by Chek.
+          return System.IO.File.Exists((string)IcnPbx.Tag) ? (Bitmap)Bitmap.FromFile((string)IcnPbx.Tag) : null;
         } else {
           if ((int)IcnPbx.Tag < 0) {
             //無効

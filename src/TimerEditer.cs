@@ -54,7 +54,7 @@ namespace c7
 			// LActvCbx
 			// 
 			this.LActvCbx.Appearance = Appearance.Button;
-			this.LActvCbx.Enabled = false;
+			this.LActvCbx.Enabled = true;
 			this.LActvCbx.FlatStyle = FlatStyle.System;
 			this.LActvCbx.Font = new Font("Meiryo UI", 8F);
 			this.LActvCbx.Location = new Point(9, 103);
@@ -339,8 +339,9 @@ namespace c7
 			get
 			{
 				int t;
-				// Text that does not parse yields -1, the same value as "always show the counter".
-				return int.TryParse(CntTbx.Text,out t)?t:-1;
+				// Only the lead-time box can hold text that does not parse; it yields the box's
+				// default of 60 seconds.
+				return int.TryParse(CntTbx.Text,out t)?t:60;
 			}
 			set
 			{

@@ -374,7 +374,7 @@ namespace c7
                 if (TE.idx < 0)
                 {
                     TmrLstItem li = (TmrLstItem)LV.Items.Add(new TmrLstItem(TE.GetTimr()));
-                    li.Setidx(ref TE);
+                    SetTimrID(li);
                 }
                 else ((TmrLstItem)LV.Items[TE.idx]).F5(TE.GetTimr());
                 // Marks the list dirty so the config is rebuilt from the list below.
@@ -595,8 +595,12 @@ namespace c7
         {
             // Each header click applies the current mode, then moves to the next one. Modes cycle
             // 0 to 4: time ascending, time descending, action ascending, action descending, then
-            // title.
+            // title. The item in the editor is looked up again after the sort, since its index
+            // moves.
+            TmrLstItem li = TE.idx < 0 ? null : (TmrLstItem)LV.Items[TE.idx];
             LV.ListViewItemSorter = new LVICmpr(srt);
+            if (li != null)
+                li.Setidx(ref TE);
             if (srt > 3)
                 srt = 0;
             else srt++;
@@ -607,7 +611,7 @@ namespace c7
             using (var sfd = new SaveFileDialog())
             {
                 sfd.Title = "「タイマー」リストの保存先を指定してください。";
-                sfd.FileName = DateTime.Now.ToString("yyyyMMdd_HHss") + "_c7Timrs.xml";
+                sfd.FileName = DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_c7Timrs.xml";
                 sfd.Filter = "c7Timrs.xmlファイル|*c7Timrs.xml";
                 // Closing the dialog counts as cancel, so nothing is written.
                 if (sfd.ShowDialog() == DialogResult.Cancel)
@@ -623,7 +627,6 @@ namespace c7
                 Ts.Add(li.Timr);
             System.Xml.Serialization.XmlSerializer serializer
                 = new System.Xml.Serialization.XmlSerializer(typeof(List<Timr>));
-            // Write failures are ignored and no message is shown.
             try
             {
                 using (var fileStream = new System.IO.FileStream(ps, System.IO.FileMode.Create))
@@ -631,7 +634,10 @@ namespace c7
                     serializer.Serialize(fileStream, Ts);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                msgbx.ueshow("タイマーのエクスポートに失敗しました。", "タイマーエクスポートの失敗", ex);
+            }
         }
 
         private void ImpMenu_Click(object sender, EventArgs e)

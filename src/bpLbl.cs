@@ -74,7 +74,7 @@ namespace c7
             TxR.Draw(e.Graphics, title, this.Font, fc, 20, 3);
             // The border always uses the hover color, so the outline shows even while unhovered.
             using (Pen pn = new Pen(hovBc))
-                e.Graphics.DrawRectangle(pn, 0, 0, this.Size.Width, this.Size.Height);
+                e.Graphics.DrawRectangle(pn, 0, 0, this.Size.Width - 1, this.Size.Height - 1);
         }
 
         // マウスエンター

@@ -185,6 +185,18 @@ namespace c7.Tests
             Assert.Equal("span", l.GetLLI(d.AddHours(10).AddMinutes(1)).Msg);
         }
 
+        [Fact]
+        public void Reminder_after_midnight_waits_through_the_evening()
+        {
+            DateTime d = DateTime.Today.AddDays(1);
+            LifeLimit l = NewLf(RmtMode.Lock, DateTime.Now);
+            l.Dstrt = d.AddHours(16);                               // 16:00 start: 9 h later is 1:00
+            l.Ls.Add(new LLIcn(1, "late", new TimeSpan(9, 0, 0)));
+            Call(l, "SetLms");
+            Assert.Null(l.GetLLI(d.AddHours(20)));
+            Assert.Equal("late", l.GetLLI(d.AddHours(25)).Msg);
+        }
+
         // ---- file (c7_LLimt.xml and the export list) ----
 
         [Fact]
@@ -226,6 +238,21 @@ namespace c7.Tests
                 Assert.NotSame(src, c);
                 Assert.Equal(25, c.pr);
                 Assert.True(c.vShw);
+            }
+        }
+
+        [Fact]
+        public void Editor_loads_a_long_span_and_a_missing_image_file()
+        {
+            List<Bitmap> ics = new List<Bitmap> { new Bitmap(32, 32) };
+            using (LLimtEditer e = new LLimtEditer())
+            {
+                e.init(ref ics);
+                LLIcn li = new LLIcn(Path.Combine(dir, "gone.png"), "msg", new TimeSpan(30, 0, 0));
+                e.LLoad(ref li);                                    // the file is gone: Chek reports it
+                li = new LLIcn(0, "msg", new TimeSpan(30, 0, 0));
+                e.LCopy(ref li);
+                Assert.Equal(new TimeSpan(30, 0, 0), e.GetLLIcn().spn);
             }
         }
 

@@ -283,10 +283,12 @@ namespace c7.Tests
                     Assert.Empty(Answer(DialogResult.OK, () => Call(s.ac, "SVBtn_Click", null, null)));
                 }
             }
+            Call(s.tc, "AddBtn_Click", null, null);
+            te.Title = "v";                                  // left in the editor: tsave adds it
             cnf c = C;
             s.tc.tsave(ref c);
             s.ac.asave(ref c);
-            Assert.Equal(8, C.Timrs.Count);
+            Assert.Equal(9, C.Timrs.Count);
             Assert.Equal(8, C.Alrms.Count);
             Assert.All(C.Timrs.Select(t => t.ID).Concat(C.Alrms.Select(a => a.ID)), id => Assert.True(id > 0));
             s.f.Dispose();
@@ -315,7 +317,37 @@ namespace c7.Tests
             s.f.Dispose();
         }
 
+        [Fact]
+        public void Timer_tab_saves_the_edited_timer_after_a_header_sort()
+        {
+            C.Timrs.Add(T("長", 120, 21));
+            C.Timrs.Add(T("短", 60, 22));
+            Tabs s = new Tabs(C);                                 // 長 is in the editor
+            Call(s.tc, "LV_ColumnClick", null, new ColumnClickEventArgs(1));   // by time: 短, 長
+            Fld<TimerEditer>(s.tc, "TE").Title = "長2";
+            Assert.Empty(Answer(DialogResult.OK, () => Call(s.tc, "SVBtn_Click", null, null)));
+            Assert.Equal(new[] { "短", "長2" }, s.tc.LV.Items.Cast<ListViewItem>().Select(i => i.Text));
+            s.f.Dispose();
+        }
+
         // ---- dialog and editor slips ----
+
+        [Fact]
+        public void EAction_with_no_path_yet_names_and_keys_itself()
+        {
+            Assert.Equal("リモート起動", new EAction { Actn = AAction.wol }.ToString());
+            Assert.Equal("tsk", new EAction { Actn = AAction.nTsk }.key);
+        }
+
+        [Fact]
+        public void TimerEditer_offers_the_jump_list_unless_no_save()
+        {
+            TimerEditer te = new TimerEditer();
+            te.Clear("t", "", 50, false, false);
+            Assert.True(Fld<CheckBox>(te, "LActvCbx").Enabled);
+            te.Clear("t", "", 50, false, true);
+            Assert.False(Fld<CheckBox>(te, "LActvCbx").Enabled);
+        }
 
         [Fact]
         public void TimrFrm_edit_refused_by_the_check_does_not_close_with_OK()
