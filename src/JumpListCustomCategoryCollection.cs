@@ -41,16 +41,8 @@ namespace c7
 			this.categories.Add(category);
 			this.CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, category));
 			// Subscriptions are made only after the add has been announced.
-			category.CollectionChanged += this.Forward;
-			category.JumpListItems.CollectionChanged += this.Forward;
-		}
-
-		/// <summary>
-		/// Raises the collection's own event with its listeners at the time of the change.
-		/// </summary>
-		private void Forward(object sender, NotifyCollectionChangedEventArgs e)
-		{
-			this.CollectionChanged(sender, e);
+			category.CollectionChanged += this.CollectionChanged;
+			category.JumpListItems.CollectionChanged += this.CollectionChanged;
 		}
 
 		/// <summary>
@@ -63,8 +55,6 @@ namespace c7
 			bool success = this.categories.Remove(category);
 			if (success)
 			{
-				category.CollectionChanged -= this.Forward;
-				category.JumpListItems.CollectionChanged -= this.Forward;
 				this.CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, 0));
 			}
 
@@ -76,11 +66,6 @@ namespace c7
 		/// </summary>
 		public void Clear()
 		{
-			foreach (JumpListCustomCategory category in this.categories)
-			{
-				category.CollectionChanged -= this.Forward;
-				category.JumpListItems.CollectionChanged -= this.Forward;
-			}
 			this.categories.Clear();
 			this.CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 		}
