@@ -114,65 +114,62 @@ namespace c7.Tests
             return r.ToArray();
         }
 
-        [Fact]
-        public void SettingsOkRefusesHourlyStopOutsideOneHour()
+        // A settings dialog on the clock window's config, which prep changes first.
+        static void WithSettings(Action<cnf> prep, Action<CnfFrm> a)
         {
             using (MainFrm m = NewFrm())
             {
                 cnf c = Fld<cnf>(m, "C");
                 LifeLimit lf = Fld<LifeLimit>(m, "Lf");
+                prep(c);
                 using (var f = new CnfFrm(ref c, ref lf))
-                {
-                    f.Show();
-                    var t = Fld<TextBox>(f, "dspnTbx");
-                    foreach (string v in new[] { "0", "4000" })
-                    {
-                        t.Text = v;
-                        using (new DialogCloser())      // the range warning
-                            Fld<Button>(f, "OKBtn").PerformClick();
-                        Assert.True(f.Visible);
-                        Assert.Equal(60, Saved().dspan);
-                    }
-                    t.Text = "3599";
-                    Fld<Button>(f, "OKBtn").PerformClick();
-                    Assert.True(f.Saved);
-                    Assert.Equal(3599, Saved().dspan);
-                }
+                    a(f);
             }
+        }
+
+        [Fact]
+        public void SettingsOkRefusesHourlyStopOutsideOneHour()
+        {
+            WithSettings(c => { }, f =>
+            {
+                f.Show();
+                var t = Fld<TextBox>(f, "dspnTbx");
+                foreach (string v in new[] { "0", "4000" })
+                {
+                    t.Text = v;
+                    using (new DialogCloser())      // the range warning
+                        Fld<Button>(f, "OKBtn").PerformClick();
+                    Assert.True(f.Visible);
+                    Assert.Equal(60, Saved().dspan);
+                }
+                t.Text = "3599";
+                Fld<Button>(f, "OKBtn").PerformClick();
+                Assert.True(f.Saved);
+                Assert.Equal(3599, Saved().dspan);
+            });
         }
 
         [Fact]
         public void SettingsShowTheStoredSinglePlayback()
         {
-            using (MainFrm m = NewFrm())
-            {
-                cnf c = Fld<cnf>(m, "C");
-                LifeLimit lf = Fld<LifeLimit>(m, "Lf");
-                c.dloop = false;
-                using (var f = new CnfFrm(ref c, ref lf))
-                    Assert.StartsWith("1回のみ再生します。", Fld<ToolTip>(f, "tips").GetToolTip(Fld<CheckBox>(f, "dloopCbx")));
-            }
+            WithSettings(c => c.dloop = false, f =>
+                Assert.StartsWith("1回のみ再生します。", Fld<ToolTip>(f, "tips").GetToolTip(Fld<CheckBox>(f, "dloopCbx"))));
         }
 
         [Fact]
         public void SettingsLauncherSlotClickedTwiceStillTakesItsEdit()
         {
-            using (MainFrm m = NewFrm())
+            WithSettings(c => { }, f =>
             {
-                cnf c = Fld<cnf>(m, "C");
-                LifeLimit lf = Fld<LifeLimit>(m, "Lf");
-                using (var f = new CnfFrm(ref c, ref lf))
-                {
-                    f.Show();
-                    var tb = Fld<TmbsCtrlr>(f, "Tmbs");
-                    var t4 = Fld<cCbx>(tb, "t4Cbx");
-                    TimerAlarmTests.Call(tb, "Cbx_ActvChanged", t4, EventArgs.Empty);
-                    TimerAlarmTests.Call(tb, "Cbx_ActvChanged", t4, EventArgs.Empty);   // the selected slot again
-                    Fld<ComboBox>(tb, "Tcmb").SelectedIndex = 2;                       // タイマー
-                    Fld<Button>(f, "OKBtn").PerformClick();
-                    Assert.Equal("タイマー", Saved().Tmbs[3].title);
-                }
-            }
+                f.Show();
+                var tb = Fld<TmbsCtrlr>(f, "Tmbs");
+                var t4 = Fld<cCbx>(tb, "t4Cbx");
+                TimerAlarmTests.Call(tb, "Cbx_ActvChanged", t4, EventArgs.Empty);
+                TimerAlarmTests.Call(tb, "Cbx_ActvChanged", t4, EventArgs.Empty);   // the selected slot again
+                Fld<ComboBox>(tb, "Tcmb").SelectedIndex = 2;                       // タイマー
+                Fld<Button>(f, "OKBtn").PerformClick();
+                Assert.Equal("タイマー", Saved().Tmbs[3].title);
+            });
         }
 
         [Fact]
