@@ -20,12 +20,16 @@ namespace c7.MainEditer {
 		}
 		internal Image VImage {
 			get { return vi; }
-			set { vi = value; BackgroundImage?.Dispose(); BackgroundImage = m.MkBgi(vi); }
+			set { vi = value; SetBgi(m.MkBgi(vi)); }
 		}
+		/// <summary>
+		/// Every background is made for this form alone, so the one it replaces is disposed.
+		/// </summary>
+		void SetBgi(Image im) { BackgroundImage?.Dispose(); BackgroundImage = im; }
 		internal ISMode ism {
 			get { return m.ism; }
 			set { if (m.ism == value) return; m.ism = value;
-				BackgroundImage?.Dispose(); BackgroundImage = m.MkBgi(vi); O_Changed(this, null);
+				SetBgi(m.MkBgi(vi)); O_Changed(this, null);
 			}
 		}
 		internal string frmt {
@@ -107,7 +111,7 @@ namespace c7.MainEditer {
 			// Must run before m is replaced, because ItmClear disposes the previous item controls.
 			vi = Properties.Resources.bgi_g; ItmClear(); m = me;
 			Font = m.Main.Font; Text = n.ToString(m.Main.frmt); SetClientSizeCore(m.Main.Rct.Width, m.Main.Rct.Height);
-			BackgroundImage?.Dispose(); BackgroundImage = m.MkBgi(vi); FormBorderStyle = (m.Border) ? FormBorderStyle.Sizable : FormBorderStyle.None;
+			SetBgi(m.MkBgi(vi)); FormBorderStyle = (m.Border) ? FormBorderStyle.Sizable : FormBorderStyle.None;
 			// The main-form entry goes in first, so index 0, which pShow selects, is always that
 			// entry.
 			pr.cb.Items.Add(new EMain(this));
@@ -194,7 +198,7 @@ namespace c7.MainEditer {
 					}
 				}
 			}
-			BackgroundImage?.Dispose(); BackgroundImage = im;
+			SetBgi(im);
 			pHide(vp.ToArray());
 			tmbv.Show();
 			pr.cb.Items.Add(new ETmb(ref tmbv));
@@ -205,7 +209,7 @@ namespace c7.MainEditer {
 		/// sharing a title would both return.
 		/// </summary>
 		private void tHide() { if (tbf == null || tbf.Count == 0) return;
-			BackgroundImage?.Dispose(); BackgroundImage = m.MkBgi(vi);
+			SetBgi(m.MkBgi(vi));
 			List<VPCntrl> vp = new List<VPCntrl>();
 			for (int i = 0; i < Controls.Count; i++) {
 				if (Controls[i].GetType() == typeof(VPCntrl)) {
@@ -240,7 +244,7 @@ namespace c7.MainEditer {
 			Mdf = true;
 			m.dpi = MainFrm.dpi;
 			OnSelect(s, e);
-			if (tbf == null || tbf.Count == 0) { BackgroundImage?.Dispose(); BackgroundImage = m.MkBgi(vi); return; }
+			if (tbf == null || tbf.Count == 0) { SetBgi(m.MkBgi(vi)); return; }
 			Image im = m.MkBgi(vi);
 			using (Graphics g = Graphics.FromImage(im)) {
 				g.SmoothingMode = SmoothingMode.HighQuality;
@@ -252,7 +256,7 @@ namespace c7.MainEditer {
 					}
 				}
 			}
-			BackgroundImage?.Dispose(); BackgroundImage = im;
+			SetBgi(im);
 		}
 		/// <summary>
 		/// A size set from code ends no user resize, so ResizeEnd is not raised for it; this takes
