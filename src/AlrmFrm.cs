@@ -402,6 +402,7 @@ namespace c7
             {
                 components.Dispose();
             }
+            if (disposing) { RscCtrlr.DestIcon(Icon); }
             base.Dispose(disposing);
         }
     }

@@ -204,6 +204,7 @@ namespace c7
         {
             if (disposing && (components != null))
                 components.Dispose();
+            if (disposing) { RscCtrlr.DestIcon(Icon); }
             base.Dispose(disposing);
         }
 
